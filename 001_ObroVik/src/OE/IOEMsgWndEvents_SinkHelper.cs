@@ -1,0 +1,48 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+namespace ObroVik.OE
+{
+    /// <summary>
+    /// The COM sink handed to Advise. It holds one cookie and at most one non-null delegate, namely
+    /// the one set by the event add that created it.
+    /// </summary>
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    [ClassInterface(ClassInterfaceType.None)]
+    internal sealed class IOEMsgWndEvents_SinkHelper : IOEMsgWndEvents
+    {
+        public int m_dwCookie;
+        public IOEMsgWndEvents_OnCloseEventHandler m_OnCloseDelegate = null;
+        public IOEMsgWndEvents_OnMenuItemClickedEventHandler m_OnMenuItemClickedDelegate = null;
+        public IOEMsgWndEvents_OnToolbarButtonClickedEventHandler m_OnToolbarButtonClickedDelegate = null;
+        
+        internal IOEMsgWndEvents_SinkHelper() {
+            this.m_dwCookie = 0;
+            this.m_OnCloseDelegate = null;
+            this.m_OnMenuItemClickedDelegate = null;
+            this.m_OnToolbarButtonClickedDelegate = null;
+        }
+
+        /// <summary>
+        /// Callbacks for events this helper was not created for arrive with a null delegate and are
+        /// dropped.
+        /// </summary>
+        public void OnClose(Int32 num1) {
+            if (m_OnCloseDelegate != null) {
+                this.m_OnCloseDelegate(num1);
+            }
+        }
+
+        public void OnMenuItemClicked(Int32 num1, Int32 num2) {
+            if (m_OnMenuItemClickedDelegate != null) {
+                this.m_OnMenuItemClickedDelegate(num1, num2);
+            }
+        }
+
+        public void OnToolbarButtonClicked(Int32 num1, Int32 num2) {
+            if (m_OnToolbarButtonClickedDelegate != null) {
+                this.m_OnToolbarButtonClickedDelegate(num1, num2);
+            }
+        }
+    }
+}
