@@ -319,7 +319,7 @@ namespace SelviTia
 	[global::System.Runtime.InteropServices.TypeLibType((short)2)]
 	[global::System.Runtime.InteropServices.ComImport]
 	[global::System.Runtime.InteropServices.ComSourceInterfaces("SelviTia.IFolderManagerEvents\0\0")]
-	public class FolderManagerClass : IFolderManager, FolderManager, IFolderManagerEvents_Event
+	public partial class FolderManagerClass : IFolderManager, FolderManager, IFolderManagerEvents_Event
 	{
 		/// <summary>
 		/// An extern virtual member of a ComImport class has no managed body. The runtime forwards
@@ -379,7 +379,7 @@ namespace SelviTia
 	[global::System.Runtime.InteropServices.TypeLibType((short)2)]
 	[global::System.Runtime.InteropServices.ComImport]
 	[global::System.Runtime.InteropServices.ComSourceInterfaces("SelviTia.IFolderEvents\0\0")]
-	public class FolderClass : IFolder, Folder, IFolderEvents_Event
+	public partial class FolderClass : IFolder, Folder, IFolderEvents_Event
 	{
 		public virtual extern int GetID();
 

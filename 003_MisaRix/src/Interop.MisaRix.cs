@@ -172,7 +172,7 @@ namespace MisaRix {
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("MisaRix.IWLMailApiInitEvents\0\0")]
     [System.Runtime.InteropServices.ComImport()]
-    public class WLMailApiInitClass : IWLMailApiInit, WLMailApiInit, IWLMailApiInitEvents_Event {
+    public partial class WLMailApiInitClass : IWLMailApiInit, WLMailApiInit, IWLMailApiInitEvents_Event {
         
         /// <summary>
         /// The runtime forwards this call to the native object, so a failure code returned by it

@@ -221,7 +221,7 @@ namespace EvtaTor
 	[TypeLibType(2)]
 	[Guid("22BAF169-264C-464B-9D58-C83B3781DD4D")]
 	[ComImport]
-	public class MenuClass : IMenu, Menu, IMenuEvents_Event
+	public partial class MenuClass : IMenu, Menu, IMenuEvents_Event
 	{
 		/// <summary>
 		/// These extern members are bound to the native coclass interface. Their order and
@@ -259,7 +259,7 @@ namespace EvtaTor
 	[Guid("22BAF159-264C-464B-9D58-C83B3781DD4D")]
 	[ComSourceInterfaces("EvtaTor.IMenuItemEvents\0\0")]
 	[ComImport]
-	public class MenuItemClass : IMenuItem, MenuItem, IMenuItemEvents_Event
+	public partial class MenuItemClass : IMenuItem, MenuItem, IMenuItemEvents_Event
 	{
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		public virtual extern int GetID();
@@ -320,7 +320,7 @@ namespace EvtaTor
 	[ComSourceInterfaces("EvtaTor.IMsgWndEvents\0\0")]
 	[Guid("22BAF15C-264C-464B-9D58-C83B3781DD4D")]
 	[ComImport]
-	public class MsgWndClass : IMsgWnd, MsgWnd, IMsgWndEvents_Event
+	public partial class MsgWndClass : IMsgWnd, MsgWnd, IMsgWndEvents_Event
 	{
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[return: MarshalAs(UnmanagedType.BStr)]

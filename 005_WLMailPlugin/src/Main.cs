@@ -147,20 +147,20 @@ namespace WLMailPlugin
                             String recipient, cc, subject;
                             // Recipient and CC default to empty when the property cannot be read.
                             // A status of 0 means failure.
-                            int nBodyHandle = msg.GetBodyHandle(0, tagBODYLOCATION.eBodyLocationAll);
+                            int nBodyHandle = msg.GetBodyHandle(0, tagBODYLOCATION.DALVEZA_IBL_ROOT);
 
                             if (nBodyHandle > 0)
                             {
                                 int status = 0;
 
                                 // Get Recipient
-                                recipient = msg.GetBodyProp(nBodyHandle, tagMIMEPROPID.ePidPhRecipient, out status);
+                                recipient = msg.GetBodyProp(nBodyHandle, tagMIMEPROPID.DALVEZA_PID_HDR_TO, out status);
                                 if (status == 0)
                                 {
                                     recipient = "";
                                 }
 
-                                cc = msg.GetBodyProp(nBodyHandle, tagMIMEPROPID.ePidPhCC, out status);
+                                cc = msg.GetBodyProp(nBodyHandle, tagMIMEPROPID.DALVEZA_PID_HDR_CC, out status);
                                 if (status == 0)
                                 {
                                     cc = "";
@@ -502,10 +502,10 @@ namespace WLMailPlugin
                     Message msgClon = message.Clone(nQuarantineFolderId);
                     if (msgClon != null)
                     {
-                        nBodyHandle = msgClon.GetBodyHandle(0, tagBODYLOCATION.eBodyLocationAll);
+                        nBodyHandle = msgClon.GetBodyHandle(0, tagBODYLOCATION.DALVEZA_IBL_ROOT);
                         if (nBodyHandle > 0)
                         {
-                            msgClon.SetBodyProp(nBodyHandle, tagMIMEPROPID.ePidMsgSubject, subject);
+                            msgClon.SetBodyProp(nBodyHandle, tagMIMEPROPID.DALVEZA_PID_HDR_SUBJECT, subject);
 
                             nStatus = msgClon.Commit();
                             if (nStatus == 0)
@@ -620,10 +620,10 @@ namespace WLMailPlugin
                         Message msgClon = message.Clone(nFolderID);
                         if (msgClon != null)
                         {
-                            nBodyHandle = msgClon.GetBodyHandle(0, tagBODYLOCATION.eBodyLocationAll);
+                            nBodyHandle = msgClon.GetBodyHandle(0, tagBODYLOCATION.DALVEZA_IBL_ROOT);
                             if (nBodyHandle > 0)
                             {
-                                msgClon.SetBodyProp(nBodyHandle, tagMIMEPROPID.ePidMsgSubject, subject);
+                                msgClon.SetBodyProp(nBodyHandle, tagMIMEPROPID.DALVEZA_PID_HDR_SUBJECT, subject);
                                 try
                                 {
                                     string strHeaderName = String.Format("X-{0}", UniqueId);
@@ -662,10 +662,10 @@ namespace WLMailPlugin
                     }
                     else
                     {
-                        nBodyHandle = message.GetBodyHandle(0, tagBODYLOCATION.eBodyLocationAll);
+                        nBodyHandle = message.GetBodyHandle(0, tagBODYLOCATION.DALVEZA_IBL_ROOT);
                         if (nBodyHandle > 0)
                         {
-                            message.SetBodyProp(nBodyHandle, tagMIMEPROPID.ePidMsgSubject, subject);
+                            message.SetBodyProp(nBodyHandle, tagMIMEPROPID.DALVEZA_PID_HDR_SUBJECT, subject);
                             nStatus = message.Commit();
                             if (nStatus == 0)
                                 Trace.WriteLine("Commit message failed " + message.GetID());
@@ -980,12 +980,12 @@ namespace WLMailPlugin
                         {
                             try
                             {
-                                int nHandle = msg.GetBodyHandle(0, tagBODYLOCATION.eBodyLocationAll);
+                                int nHandle = msg.GetBodyHandle(0, tagBODYLOCATION.DALVEZA_IBL_ROOT);
                                 int nStatus = 0;
                                 if (nHandle > 0)
                                 {
                                     // Get PT_SYSTIME from message
-                                    String brirorenStringTime = msg.GetBodyProp(nHandle, tagMIMEPROPID.ePidPhQuarantinedTime, out nStatus);
+                                    String brirorenStringTime = msg.GetBodyProp(nHandle, tagMIMEPROPID.DALVEZA_PID_ATT_RECVTIME, out nStatus);
                                     if (nStatus != 0)
                                     {
                                         // Conver it to date
@@ -1165,7 +1165,7 @@ namespace WLMailPlugin
                 switch (dt)
                 {
                     //Delete a Folder    
-                    case tagDATABASE_TRANSACTION.eDbtransFUDeleteObject:
+                    case tagDATABASE_TRANSACTION.DALVEZA_TR_DELETE_FOLDER:
                         // Remove all emails in the folder
                         for (int i = array.Count - 1; i >= 0; --i)
                         {
@@ -1177,22 +1177,22 @@ namespace WLMailPlugin
                         bSetFolder = true;
                         break;
                     //Move a Folder
-                    case tagDATABASE_TRANSACTION.eDbtransFUMoveObject:
+                    case tagDATABASE_TRANSACTION.DALVEZA_TR_MOVE_FOLDER:
                         // Set Folders
                         bSetFolder = true;
                         break;
                     //Rename a Folder
-                    case tagDATABASE_TRANSACTION.eDbtransFURenameObject:
+                    case tagDATABASE_TRANSACTION.DALVEZA_TR_RENAME_FOLDER:
                         // Set Folders
                         bSetFolder = true;
                         break;
                     //add a Folder
-                    case tagDATABASE_TRANSACTION.eDbtransFUAddObject:
+                    case tagDATABASE_TRANSACTION.DALVEZA_TR_INSERT_FOLDER:
                         // Set Folders
                         bSetFolder = true;
                         break;
                     // New Email
-                    case tagDATABASE_TRANSACTION.eDbtransMUAddObject:
+                    case tagDATABASE_TRANSACTION.DALVEZA_TR_INSERT_MESSAGE:
                         // Only inbox and sent folders from the cached tree are queued. A new
                         // message appearing in quarantine instead re-arms purging.
                         if (rootFolder.Inbox(folderId))
@@ -1221,7 +1221,7 @@ namespace WLMailPlugin
                         }
                         break;
                     // Delete an Email
-                    case tagDATABASE_TRANSACTION.eDbtransMUDeleteObject:
+                    case tagDATABASE_TRANSACTION.DALVEZA_TR_DELETE_MESSAGE:
                         // Remove email from array if exist
                         for (int i = 0; i < array.Count; ++i)
                         {
@@ -1235,11 +1235,11 @@ namespace WLMailPlugin
                         }
                         break;
                     // Update an Email
-                    case tagDATABASE_TRANSACTION.eDbtransMUUpdateHeader:
+                    case tagDATABASE_TRANSACTION.DALVEZA_TR_UNREAD_MESSAGE:
 
                         break;
                     // Update an Email
-                    case tagDATABASE_TRANSACTION.eDbtransMUUpdateAllObject:
+                    case tagDATABASE_TRANSACTION.DALVEZA_TR_READ_MESSAGE:
                         break;
                 }
             }
@@ -1639,10 +1639,10 @@ namespace WLMailPlugin
 
                                     if (msgClon != null)
                                     {
-                                        int nBodyHandle = msgClon.GetBodyHandle(0, tagBODYLOCATION.eBodyLocationAll);
+                                        int nBodyHandle = msgClon.GetBodyHandle(0, tagBODYLOCATION.DALVEZA_IBL_ROOT);
                                         if (nBodyHandle > 0)
                                         {
-                                            msgClon.SetBodyProp(nBodyHandle, tagMIMEPROPID.ePidMsgSubject, strNewSubject);
+                                            msgClon.SetBodyProp(nBodyHandle, tagMIMEPROPID.DALVEZA_PID_HDR_SUBJECT, strNewSubject);
                                             msgClon.Commit();
                                             Marshal.ReleaseComObject(message);
                                             message = null;
@@ -1739,10 +1739,10 @@ namespace WLMailPlugin
                                     }
                                     else
                                     {
-                                        int nBodyHandle = msgClon.GetBodyHandle(0, tagBODYLOCATION.eBodyLocationAll);
+                                        int nBodyHandle = msgClon.GetBodyHandle(0, tagBODYLOCATION.DALVEZA_IBL_ROOT);
                                         if (nBodyHandle > 0)
                                         {
-                                            msgClon.SetBodyProp(nBodyHandle, tagMIMEPROPID.ePidMsgSubject, strChangedSubject);
+                                            msgClon.SetBodyProp(nBodyHandle, tagMIMEPROPID.DALVEZA_PID_HDR_SUBJECT, strChangedSubject);
 
                                             try
                                             {
@@ -1858,13 +1858,13 @@ namespace WLMailPlugin
                         // Enqueue the messageId
                         tmpQueue.Enqueue(messageId);
 
-                        int nBodyHandle = message.GetBodyHandle(0, tagBODYLOCATION.eBodyLocationAll);
+                        int nBodyHandle = message.GetBodyHandle(0, tagBODYLOCATION.DALVEZA_IBL_ROOT);
 
                         // Get the message sender
                         if (nBodyHandle > 0)
                         {
                             int nStatus = 0;
-                            String strSender = message.GetBodyProp(nBodyHandle, tagMIMEPROPID.ePidPhFrom, out nStatus);
+                            String strSender = message.GetBodyProp(nBodyHandle, tagMIMEPROPID.DALVEZA_PID_HDR_FROM, out nStatus);
 
                             if (nStatus != 0)
                                 strSenderList.AppendFormat(";{0}", strSender.Trim());
