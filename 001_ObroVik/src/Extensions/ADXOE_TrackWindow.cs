@@ -3,7 +3,7 @@ namespace ObroVik.Extensions
     using System;
 
 
-    internal delegate void ObdelixOEShowWindowHandler(ObdelixItemType wItem, IntPtr Handle, bool Show);
+    //internal delegate void ObdelixOEShowWindowHandler(ObdelixItemType wItem, IntPtr Handle, bool Show);
 
     // **********************************************************************
     /// <summary>

@@ -76,6 +76,7 @@ namespace ObroVik.Extensions
     [ComVisible(false)]
     internal enum OBDELIXWindowLayout
     {
+        Default = 0,
         Left = 1,
         Right = 2,
         Top = 4,

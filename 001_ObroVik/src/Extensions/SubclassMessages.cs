@@ -56,6 +56,12 @@ namespace ObroVik.Extensions
     public static WinAPIMessage msgGetTypeSublass = new WinAPIMessage("WM_ADXGETTYPESUBCLASS");
     public static WinAPIMessage msgObdelixCloseButtonClick = new WinAPIMessage("WM_ADXCLOSEBUTTONCLICK");
     public static WinAPIMessage msgHideAllRegionForms = new WinAPIMessage("WM_ADXHIDEALLREGIONFORMS");
+
+    /// <summary>
+    /// The answer of a window procedure that has handled one of these messages
+    /// (Utils.obdelixMessageResult).
+    /// </summary>
+    public const int Reply = 77;
   }
   #endregion
 }

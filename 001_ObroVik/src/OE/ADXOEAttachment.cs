@@ -130,7 +130,7 @@ namespace ObroVik.OE
             {
                 // Under Windows Mail, a selected parent is deselected before its body changes, and
                 // selectNeeded marks it to be selected again.
-                if (this.Application.AddinModule.HostType == ADXOEAPI.ADXOEHostApp.WindowsMail &&
+                if (this.Application.AddinModule.HostType == ADXOEHostApp.WindowsMail &&
                     this.Application.ActiveExplorer.Selection.Contains(this.Parent))
                 {
                     this.Application.AddinModule.oeAPI.SetSelectedMessageID(-1);
@@ -150,7 +150,7 @@ namespace ObroVik.OE
                 if (hBody != 0)
                     if (this.Parent.OEMessage.IsBodyAttachment(hBody) == Globals.True)
                     {
-                        this.Parent.OEMessage.DeleteBody(hBody, ADXOEAPI.tagOEAPIBODYDELFLAGS.OE_DELETE_NOFLAGS);
+                        this.Parent.OEMessage.DeleteBody(hBody, tagOEAPIBODYDELFLAGS.OE_DELETE_NOFLAGS);
                         this.Parent.cloneNeeded = true;
                     }
             }
@@ -164,7 +164,7 @@ namespace ObroVik.OE
         {
             if (this.Parent.OEMessage != null)
             {
-                if (this.Application.AddinModule.HostType == ADXOEAPI.ADXOEHostApp.WindowsMail &&
+                if (this.Application.AddinModule.HostType == ADXOEHostApp.WindowsMail &&
                     this.Application.ActiveExplorer.Selection.Contains(this.Parent))
                 {
                     this.Application.AddinModule.oeAPI.SetSelectedMessageID(-1);

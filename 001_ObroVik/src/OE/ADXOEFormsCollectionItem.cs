@@ -9,6 +9,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Design=ObroVik.Extensions.Design;
+using ObroVik.Extensions;
 
 	#endregion
 	/// <summary>

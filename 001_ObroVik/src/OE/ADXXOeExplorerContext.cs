@@ -11,7 +11,7 @@ namespace ObroVik.OE
     {
         private ADXOEExplorer _explorer = null;
         private ADXOEFolder _currentFolder = null;
-        private ObdelixItemType _itemType = ObdelixItemType.None;
+        private ObdelixItemType _itemType = ObdelixItemType.OlUnknown;
         private int _folderEntryID = 0;
 
         private IntPtr _hostHandle = IntPtr.Zero;
@@ -19,7 +19,7 @@ namespace ObroVik.OE
         private IntPtr _folderListHandle = IntPtr.Zero;
 
         private string _fullFolderName = string.Empty;
-        private ADXOEExplorerItemTypes _currentFolderType = ADXOEExplorerItemTypes.Other;
+        private ADXOEExplorerItemTypes _currentFolderType = ADXOEExplorerItemTypes.Unknown;
         private bool _currentFolderEqualFolderListSelectedItem = false;
 
         /// <summary>

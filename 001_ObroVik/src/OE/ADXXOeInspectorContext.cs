@@ -7,7 +7,7 @@ namespace ObroVik.OE
 	/// </summary>
 	internal class ADXXOeInspectorContext : IDisposable
 	{
-	    private ObdelixItemType _itemType = ObdelixItemType.None;
+	    private ObdelixItemType _itemType = ObdelixItemType.OlUnknown;
 		private IntPtr _hostHandle = IntPtr.Zero;
 		private IntPtr _windowHandle = IntPtr.Zero;
         private ADXOEItem _inspectorCurrentItem = null;

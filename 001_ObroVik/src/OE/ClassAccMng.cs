@@ -485,7 +485,7 @@ namespace ObroVik.OE
 			{
 				try
 				{
-					if (application.AddinModule.HostType == HostType.OutlookExpress)
+					if (application.AddinModule.HostType == ADXOEHostApp.OutlookExpress)
 					{
 						RegistryKey rootKey = Registry.CurrentUser.OpenSubKey(@"Identities\" + currentUserId + @"\Software\Microsoft\Internet Account Manager", false);
 						// Falls back to the key shared by all identities when the identity has

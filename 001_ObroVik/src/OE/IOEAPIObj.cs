@@ -14,108 +14,108 @@ namespace ObroVik.OE {
     /// MethodCodeType.Runtime leaves the body to the interop runtime; every call crosses into the
     /// COM object and a failing HRESULT surfaces as a COMException.
     /// </summary>
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetID();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.Interface)]
     IOEMenu GetMenu(int index);
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.Interface)]
     IOEMsgWnd GetMsgWnd(int msgWndId);
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.Interface)]
     IOEToolbar CreateToolbarInMsgWnd(tagWNDSTYLE wndStyle);
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.Interface)]
     IOEToolbar GetOEToolbarInMsgWnd(tagWNDSTYLE wndStyle);
     /// <summary>
     /// GetFirst/GetNext pairs keep a cursor on the COM side, so two loops interleaved over the same
     /// object disturb each other's position.
     /// </summary>
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetFirstMsgWndID();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetNextMsgWndID();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetActiveMsgWndID();
     /// <summary>
     /// The int flag follows the COM BOOL convention: zero means false and any nonzero value means
     /// true.
     /// </summary>
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void SendKey(int keyCode, int controlCode, int setForeground);
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.Interface)]
     IOEToolbar CreateToolbar();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.Interface)]
     IOEToolbar GetOEToolbar();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetFirstToolbarID();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetNextToolbarID();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.Interface)]
     IOEToolbar GetToolbar(int toolbarId);
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void RemoveAllToolbars();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetFirstMenuItemID();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetNextMenuItemID();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.Interface)]
     IOEMenuItem GetMenuItem(int itemId);
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void RemoveAllMenuItems();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void SendAndReceiveMessages();
     /// <summary>
     /// Both ids are needed because message ids are given together with the folder that holds them.
     /// </summary>
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void SendMessage(int folderId, int msgId);
     /// <summary>
     /// Returns the window handle as a 32-bit int. It must be widened to IntPtr before use, and this
     /// declaration only fits a 32-bit process.
     /// </summary>
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetOEMainWindow();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetSelectedFolderID();
     /// <summary>
     /// Walk the selection with GetNextSelectedMessageID after this first call; the same cursor rule
     /// as the other GetFirst/GetNext pairs applies.
     /// </summary>
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetFirstSelectedMessageID();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetNextSelectedMessageID();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int GetCurrentMessageID();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void SetSelectedMessageID(int msgId);
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void AddSelectedMessageID(int msgId);
     /// <summary>
     /// Returns a COM BOOL as an int rather than a bool, so test it against zero.
     /// </summary>
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     int IsAnyMessageSelected();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void SetSelectedFolderID(int selFolderId);
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OpenCurrentMessage();
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void ComposeMessage();
     /// <summary>
     /// This takes wndStyle as a plain int, while the toolbar methods take tagWNDSTYLE, so the
     /// caller must pass the enum's numeric value.
     /// </summary>
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.Interface)]
     IOEMenu GetMsgWndMenu(int wndStyle, int index);
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.Interface)]
     IOEMenuItem GetMsgWndMenuItem(int wndStyle, int itemId);
   };
@@ -127,43 +127,43 @@ namespace ObroVik.OE {
    TypeLibType(TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch),
    ComVisible(false)]
   internal interface IOEAPIObjEvents {
-    [DispId(1), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(1), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnToolbarButtonClicked(int toolbarId, int buttonId);
-    [DispId(2), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(2), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnMenuItemClicked(int menuIndex, int menuItemId);
-    [DispId(3), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(3), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnFolderSelectionChanged(int folderId);
-    [DispId(4), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(4), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnMessageSelectionChanged();
-    [DispId(5), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(5), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnCurrentMessageChanged(int msgId);
-    [DispId(6), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(6), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnMessageDownloadStarted();
-    [DispId(7), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(7), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnMessageDownloadFinished();
-    [DispId(8), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(8), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnNewMessageInOutbox(int msgId);
-    [DispId(9), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(9), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnToolbarButtonMsgWndClicked(int toolbarId, int buttonId, int msgWndId);
     /// <summary>
     /// Raised for the Send button of a message window, separate from the toolbar-button events.
     /// </summary>
-    [DispId(10), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(10), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnSendButtonMsgWndClicked(int msgWndId);
-    [DispId(11), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(11), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnNewMsgWnd(int msgWndId);
     /// <summary>
     /// isMainWindow is a COM BOOL; nonzero marks the main window.
     /// </summary>
-    [DispId(12), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(12), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnMsgWndClosed(int msgWndId, int isMainWindow);
     /// <summary>
     /// dt says which kind of database change happened; parentId is passed along with folderId and
     /// msgId.
     /// </summary>
-    [DispId(13), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(13), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnDatabaseChange(tagOE_DATABASE_TRANSACTION dt, int folderId, int msgId, int parentId);
-    [DispId(14), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(14), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnMsgWndMenuItemClicked(int menuIndex, int menuItemId, int msgWndId);
   };
   /// <summary>

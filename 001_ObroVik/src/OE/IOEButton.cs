@@ -10,12 +10,12 @@ namespace ObroVik.OE {
    TypeLibType(TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch),
    ComVisible(false)]
   internal interface IOEButtonEvents {
-    [DispId(1), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(1), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnClick();
     /// <summary>
     /// Raised for a click in a message window, which msgWndId identifies.
     /// </summary>
-    [DispId(2), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(2), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnMsgWndClick(int msgWndId);
   };
   /// <summary>

@@ -9,7 +9,7 @@ namespace ObroVik.OE
   [ComImport, Guid("12BAF072-264C-464B-9D58-C83B3781DD4B"),
    TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable), ComVisible(false)]
   internal interface IOEIdentity {
-    [MethodImpl(MethodCodeType.Runtime)]
+    [MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     [return: MarshalAs(UnmanagedType.BStr)]
     string GetCurrentIdentity();
   };

@@ -9,12 +9,12 @@ namespace ObroVik.OE {
    TypeLibType(TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch),
    ComVisible(false)]
   internal interface IOEInitEvents {
-    [DispId(1), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(1), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnInitOEAPI();
     /// <summary>
     /// After this event, stop making calls and release the interface objects held.
     /// </summary>
-    [DispId(2), MethodImpl(MethodCodeType.Runtime)]
+    [DispId(2), MethodImpl(MethodCodeType=MethodCodeType.Runtime)]
     void OnShutdownOEAPI();
   };
   /// <summary>

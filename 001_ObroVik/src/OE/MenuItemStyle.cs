@@ -67,6 +67,11 @@ namespace ObroVik.OE
 	public enum InspectorType
 	{
 		/// <summary>
+		/// No window type is known.
+		/// </summary>
+		None = InspectorBarType.Unspecified,
+
+		/// <summary>
 		/// This window contains the inbox manager control.
 		/// </summary>
 		MailRead = InspectorBarType.MailRead,

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 #endif
 using System.Collections;
-using ObroVik.MSO;
+//using ObroVik.MSO;
 
 namespace ObroVik.OE
 {

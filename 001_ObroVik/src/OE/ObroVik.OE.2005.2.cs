@@ -42,6 +42,9 @@ namespace ObroVik.OE
 		//maximum amount of characters retrieved from the treeview
 		private const Int32 MAX_TEXT = 512;
 
+		//characters of a tree item the path reader expects, the terminator included
+		internal const Int32 MAX_ITEM_LEN = 260;
+
 		private const UInt32
 			MEM_RESERVE = 0x00002000,
 			MEM_COMMIT = 0x00001000,

@@ -8,7 +8,7 @@ namespace ObroVik.Extensions.Design
 		public static extern IntPtr GetForegroundWindow();
 
 		[System.Runtime.InteropServices.DllImport("User32", EntryPoint="GetActiveWindow")]
-		public static extern int GetActiveWindow();		
+		public static extern IntPtr GetActiveWindow();		
 		
 		/// <summary>
 		/// The reserved argument must be zero. A nonzero HRESULT leaves prot unset.
