@@ -122,6 +122,135 @@ namespace WLMailPlugin
             pluginsRootKey = null;
         }
 
+        private const int TOOLS_MENU_INDEX = 3;
+
+        private MisaRix.IWLMailApiInitEvents_EventProvider initEvents;
+        private IWLMailApiEvents_EventProvider apiEvents;
+        private IMenuEvents_EventProvider menuEvents;
+        private List<IToolbarButtonEvents_EventProvider> buttonEvents;
+
+        public Main()
+        {
+            // Under Mono, events are hooked through the interop's providers, not += on the COM object.
+            wlmailApiInit = new MisaRix.WLMailApiInit();
+            initEvents = new MisaRix.IWLMailApiInitEvents_EventProvider(wlmailApiInit);
+            initEvents.add_OnInit(OnInit);
+            initEvents.add_OnShutdown(OnShutdown);
+        }
+
+        private void OnInit()
+        {
+            PCTWLTBWrap.WLMInitialize();
+
+            wlmailApiCore = new WLMailApi();
+            wlmailApiId = wlmailApiCore.GetID();
+            folderManager = new FolderManager();
+            accountManager = new MailAccountManager();
+            dllPath = Path.GetDirectoryName(GetType().Assembly.Location);
+
+            array = new List<Element>();
+            LoadProcessedID();
+
+            SetFolders();
+
+            bHideToolbar = PCTWLTBWrap.WLMGetNumOption("HideToolBar") != 0;
+            CheckConfiguration();
+
+            brirorenToolbar = wlmailApiCore.CreateToolbar();
+            brirorenToolbarId = brirorenToolbar.GetID();
+            buttonEvents = new List<IToolbarButtonEvents_EventProvider>();
+            spamBtn = CreateButton("Spam", spamBtn_OnClick);
+            nonSpamBtn = CreateButton("Not spam", nonSpamBtn_OnClick);
+            blockBtn = CreateButton("Block sender", blockBtn_OnClick);
+            allowBtn = CreateButton("Allow sender", allowBtn_OnClick);
+            settingBtn = CreateButton("Settings", settingBtn_OnClick);
+            brirorenToolbar.SetShown(bHideToolbar ? 0 : 1);
+
+            brirorenMenu = wlmailApiCore.GetMenu(TOOLS_MENU_INDEX);
+            splitter0 = brirorenMenu.CreateSeparator();
+            brirorenSubMenu = brirorenMenu.CreateItem("Anti-spam");
+            spamMenu = brirorenSubMenu.CreateSubItem("Spam");
+            spamMenuId = spamMenu.GetID();
+            nonSpamMenu = brirorenSubMenu.CreateSubItem("Not spam");
+            nonSpamMenuId = nonSpamMenu.GetID();
+            splitter1 = brirorenSubMenu.CreateSeparator();
+            blockMenu = brirorenSubMenu.CreateSubItem("Block sender");
+            blockMenuId = blockMenu.GetID();
+            allowMenu = brirorenSubMenu.CreateSubItem("Allow sender");
+            allowMenuId = allowMenu.GetID();
+            splitter2 = brirorenSubMenu.CreateSeparator();
+            settingMenu = brirorenSubMenu.CreateSubItem("Settings");
+            settingMenuId = settingMenu.GetID();
+            hideToolBarMenu = brirorenSubMenu.CreateSubItem("Hide toolbar");
+            hideToolBarMenuId = hideToolBarMenu.GetID();
+            hideToolBarMenu.SetChecked(bHideToolbar ? 1 : 0);
+            splitter3 = brirorenSubMenu.CreateSeparator();
+            aboutMenu = brirorenSubMenu.CreateSubItem("About");
+            aboutMenuId = aboutMenu.GetID();
+            menuEvents = new IMenuEvents_EventProvider(brirorenMenu);
+            menuEvents.add_OnItemClicked(menuItem_OnClick);
+
+            apiEvents = new IWLMailApiEvents_EventProvider(wlmailApiCore);
+            apiEvents.add_OnDatabaseChange(OnDatabaseChange);
+            apiEvents.add_OnMessageSelectionChanged(onMessageSelectionChange);
+            apiEvents.add_OnFolderSelectionChanged(onFolderSelectionChange);
+            apiEvents.add_OnNewMessageInOutbox(wlmailApiCore_OnNewMessageInOutbox);
+            updateEnabled();
+
+            timer = new Timer();
+            timer.Interval = 1000;
+            timer.Tick += onTimer;
+            timer.Start();
+            timer2 = new Timer();
+            timer2.Interval = 1000;
+            timer2.Tick += onTimer2;
+            timer2.Start();
+        }
+
+        private ToolbarButton CreateButton(string name, IToolbarButtonEvents_OnClickEventHandler onClick)
+        {
+            ToolbarButton btn = brirorenToolbar.CreateButton(name, "", "");
+            IToolbarButtonEvents_EventProvider events = new IToolbarButtonEvents_EventProvider(btn);
+            events.add_OnClick(onClick);
+            buttonEvents.Add(events);
+            return btn;
+        }
+
+        private void OnShutdown()
+        {
+            timer.Stop();
+            timer.Dispose();
+            timer = null;
+            timer2.Stop();
+            timer2.Dispose();
+            timer2 = null;
+
+            StoreProcessedID();
+
+            foreach (IToolbarButtonEvents_EventProvider events in buttonEvents)
+                events.Dispose();
+            buttonEvents = null;
+            menuEvents.Dispose();
+            menuEvents = null;
+            apiEvents.Dispose();
+            apiEvents = null;
+
+            foreach (object o in new object[] { spamBtn, nonSpamBtn, blockBtn, allowBtn, settingBtn, brirorenToolbar,
+                splitter0, spamMenu, nonSpamMenu, splitter1, blockMenu, allowMenu, splitter2, settingMenu, hideToolBarMenu,
+                splitter3, aboutMenu, brirorenSubMenu, brirorenMenu, accountManager, folderManager, wlmailApiCore })
+                Marshal.ReleaseComObject(o);
+            spamBtn = nonSpamBtn = blockBtn = allowBtn = settingBtn = null;
+            brirorenToolbar = null;
+            splitter0 = spamMenu = nonSpamMenu = splitter1 = blockMenu = allowMenu = splitter2 = settingMenu = null;
+            hideToolBarMenu = splitter3 = aboutMenu = brirorenSubMenu = null;
+            brirorenMenu = null;
+            accountManager = null;
+            folderManager = null;
+            wlmailApiCore = null;
+
+            PCTWLTBWrap.WLMUninitialize();
+        }
+
         ~Main()
         {
             Trace.WriteLine("~Main");
@@ -1661,9 +1790,9 @@ namespace WLMailPlugin
                                     }
                                     else
                                     {
+                                        Trace.WriteLine("Cannot clone message " + message.GetID());
                                         Marshal.ReleaseComObject(message);
                                         message = null;
-                                        Trace.WriteLine("Cannot clone message " + message.GetID());
                                     }
                                 }
                                 else
@@ -1733,9 +1862,9 @@ namespace WLMailPlugin
                                     msgClon = message.Clone(nFolderId);
                                     if (msgClon == null)
                                     {
+                                        Trace.WriteLine("Failed to clone message " + message.GetID());
                                         Marshal.ReleaseComObject(message);
                                         message = null;
-                                        Trace.WriteLine("Failed to clone message " + message.GetID());
                                     }
                                     else
                                     {
