@@ -5,7 +5,7 @@ namespace ObroVik.Extensions
 	/// <summary>
 	/// Contains information about add-in close button click.
 	/// </summary>
-    internal class OBDELIXCloseButtonClickEventArgsInternal : EventArgs, IDisposable
+    public class OBDELIXCloseButtonClickEventArgsInternal : EventArgs, IDisposable
 	{
 		/// <summary>
 		/// Indicates whether to close the add-in or not.

@@ -383,6 +383,26 @@ namespace ObroVik.Extensions
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern bool PostMessage(IntPtr hWnd, int Msg, IntPtr wParam, IntPtr lParam);
 
+		[StructLayout(LayoutKind.Sequential)]
+		public struct MSG
+		{
+			public IntPtr hwnd;
+			public int message;
+			public IntPtr wParam;
+			public IntPtr lParam;
+			public uint time;
+			public POINT pt;
+		}
+
+		/// <summary>
+		/// Posts the character messages made from a key press message.
+		/// </summary>
+		[DllImport("user32.dll")]
+		public static extern bool TranslateMessage(ref MSG lpMsg);
+
+		[DllImport("user32.dll")]
+		public static extern bool ScreenToClient(IntPtr hWnd, ref POINT lpPoint);
+
 		[DllImport("user32.dll", EntryPoint = "RegisterWindowMessage", CharSet = CharSet.Unicode, SetLastError = true)]
 		public static extern uint OBDELIXRegisterWindowMessage(string lpString);
 		#endregion

@@ -212,7 +212,7 @@ namespace ObroVik.OE
 								// latestItem holds the last name read, which is the topmost item.
 								// For this host that name is dropped, so "Root\Mail\Inbox" becomes
 								// "Mail\Inbox".
-								if (hostApp == ADXOEHostApp.OE)
+								if (hostApp == ADXOEHostApp.OutlookExpress)
 								{
 									try
 									{
