@@ -61,7 +61,7 @@ namespace ObroVik.Extensions
     /// The answer of a window procedure that has handled one of these messages
     /// (Utils.obdelixMessageResult).
     /// </summary>
-    public const int Reply = 77;
+    public const int Reply = Utils.obdelixMessageResult;
   }
   #endregion
 }

@@ -629,6 +629,6 @@ namespace ObroVik.Extensions
 		/// <summary>
 		/// A .NET subclass (Utils.obdelixMessage_IsNET_Subclass).
 		/// </summary>
-		appWindowsSubclass = 101
+		appWindowsSubclass = Utils.obdelixMessage_IsNET_Subclass
 	}
 }

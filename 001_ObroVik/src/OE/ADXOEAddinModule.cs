@@ -16,11 +16,11 @@ namespace ObroVik.OE
 	/// AddinInitialize and AddinStartupComplete. AddinBeginShutdown and AddinFinalize end its run.
 	/// </summary>
 	/// <remarks>
-	/// The designer is named by type name, as the designer host resolves it.
+	/// Its designer is OEModuleDesigner, the root designer of a form designer host.
 	/// </remarks>
 	[ComVisible(true)]
 	[ToolboxItem(false)]
-	[Designer("ObroVik.OE.OEModuleDesigner, ObroVik", typeof(IRootDesigner))]
+	[Designer(typeof(OEModuleDesigner), typeof(IRootDesigner))]
 	public class ADXOEAddinModule : Component, IDTExtensibility2
 	{
 		/// <summary>

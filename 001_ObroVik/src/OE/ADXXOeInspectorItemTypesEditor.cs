@@ -11,7 +11,7 @@ namespace ObroVik.OE
 	/// Drop-down editor that shows Read and Compose as check boxes and turns the ticks back into
 	/// ADXOEInspectorItemTypes flags.
 	/// </summary>
-	internal class ADXXOeInspectorItemTypesEditor : UITypeEditor 
+	internal partial class ADXXOeInspectorItemTypesEditor : UITypeEditor 
 	{
 		private IWindowsFormsEditorService edSvc;
 		private System.Windows.Forms.CheckedListBox listBox;
