@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,20 +13,24 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The plug-in registered and started in the stand-in mail client, as the host starts it,
-    /// over a fresh copy of the sample store.
+    /// The plug-in (or, given its path, the example add-in) registered and started in the stand-in
+    /// mail client, as the host starts it, over a fresh copy of the sample store.
     /// </summary>
     internal sealed class Running : IDisposable
     {
         internal static readonly string PluginPath = typeof(WLMailPlugin.Main).Assembly.Location;
         internal static readonly string QueueFile = Path.Combine(Path.GetTempPath(), "WLMailPlugin.bin");
         internal static readonly string FilterDir = Path.Combine(Path.GetTempPath(), "SMFilter", "Incoming");
+        internal static readonly string AddinPath = typeof(SampleAddin.AddinModule).Assembly.Location;
 
         public readonly string Root = Path.Combine(Path.GetTempPath(), "wlm-" + Guid.NewGuid().ToString("N"));
         public HostForm Host;
         public object Plugin;
+        /// <summary>The errors the add-in reported (its OnError).</summary>
+        public readonly List<Exception> Errors = new List<Exception>();
+        private readonly string registered;
 
-        public Running(string queue = null)
+        public Running(string queue = null, string addin = null)
         {
             Copy(Path.Combine(Path.GetDirectoryName(typeof(HostForm).Assembly.Location), "mail"), Path.Combine(Root, "mail"));
             File.Delete(QueueFile);
@@ -33,7 +38,8 @@ namespace Tests
                 File.WriteAllText(QueueFile, queue);
             if (Directory.Exists(FilterDir))
                 Directory.Delete(FilterDir, true);
-            Program.Register(PluginPath, true);
+            registered = addin ?? PluginPath;
+            Program.Register(registered, true);
             Start();
         }
 
@@ -42,7 +48,9 @@ namespace Tests
             Host = new HostForm(Path.Combine(Root, "mail"), Path.Combine(Root, "data"));
             Host.Show();
             Host.LoadPlugins();
-            Plugin = Host.Plugins.Single();
+            Plugin = registered == PluginPath ? Host.Plugins.Single() : Host.Addins.Single();
+            if (Plugin is ObroVik.OE.ADXOEAddinModule)
+                ((ObroVik.OE.ADXOEAddinModule)Plugin).OnError += e => Errors.Add(e.OBDELIXError);
             Pump();
         }
 
@@ -53,8 +61,9 @@ namespace Tests
         public void Pump()
         {
             Application.DoEvents();
-            foreach (string timer in new[] { "timer", "timer2" })
-                Get<Timer>(timer)?.Stop();
+            if (Plugin is WLMailPlugin.Main)
+                foreach (string timer in new[] { "timer", "timer2" })
+                    Get<Timer>(timer)?.Stop();
         }
 
         public void Stop()
@@ -109,7 +118,7 @@ namespace Tests
         {
             if (!Host.IsDisposed)
                 Stop();
-            Program.Register(PluginPath, false);
+            Program.Register(registered, false);
             Directory.Delete(Root, true);
         }
 

@@ -17,7 +17,7 @@ using WLMailToolbarStub;
 
 namespace MailHost
 {
-    public class HostForm : Form
+    public partial class HostForm : Form
     {
         static readonly string HostDir = Path.GetDirectoryName(typeof(HostForm).Assembly.Location);
 
@@ -74,6 +74,7 @@ namespace MailHost
                 {
                     SelectedMessages = ids;
                     FireApi(a => a.OnMessageSelectionChanged());
+                    FireOe(a => a.OnMessageSelectionChanged());
                 }
             };
 
@@ -84,6 +85,7 @@ namespace MailHost
             cookies.Add(ComRuntime.Register(typeof(WLMailApiClass), () => Add(apis, new WLMailApi(this))));
             cookies.Add(ComRuntime.Register(typeof(SelviTia.FolderManagerClass), () => new FolderManager(Store)));
             cookies.Add(ComRuntime.Register(typeof(SelviTia.MailAccountManagerClass), () => new MailAccountManager()));
+            RegisterOe();
             Backend.Register(dataPath);
             Backend.Restart += OnBackendRestart;
         }
@@ -114,6 +116,8 @@ namespace MailHost
             started = init;
             foreach (WLMailApiInit o in inits.ToArray())
                 Guard(() => o.Points.Fire<MisaRix.IWLMailApiInitEvents>(s => { if (init) s.OnInit(); else s.OnShutdown(); }));
+            foreach (OeInit o in oeInits.ToArray())
+                Guard(() => o.Points.Fire<ObroVik.OE.IOEInitEvents>(s => { if (init) s.OnInitOEAPI(); else s.OnShutdownOEAPI(); }));
         }
 
         /// <summary>Creates each plug-in registered under HKCU\Software\*\WLMailApi\Plugins, then raises OnInit.</summary>
@@ -134,6 +138,7 @@ namespace MailHost
                                 Console.Error.WriteLine("MailHost: cannot create plug-in " + name + ": " + e);
                             }
                         }
+            LoadAddins();
             FireInit(true);
         }
 
@@ -152,6 +157,8 @@ namespace MailHost
             toolbars.Clear();
             buttons.Clear();
             items.Clear();
+            templates.Clear();
+            templateButtons.Clear();
             if (wasStarted)
                 FireInit(true);
         }
@@ -169,6 +176,8 @@ namespace MailHost
         {
             base.OnFormClosing(e);
             if (!e.Cancel)
+                StopAddins();
+            if (!e.Cancel)
                 FireInit(false);
         }
 
@@ -176,6 +185,7 @@ namespace MailHost
         {
             if (disposing)
             {
+                StopAddins();
                 FireInit(false);
                 Backend.Restart -= OnBackendRestart;
                 foreach (int cookie in cookies)
@@ -233,6 +243,7 @@ namespace MailHost
             Guard(() => button.Points.Fire<IToolbarButtonEvents>(s => s.OnClick()));
             Guard(() => button.Owner.Points.Fire<IToolbarEvents>(s => s.OnToolbarButtonClicked(button.Id)));
             FireApi(a => a.OnToolbarButtonClicked(button.Owner.Id, button.Id));
+            ClickOe(button);
             return true;
         }
 
@@ -243,6 +254,7 @@ namespace MailHost
             Guard(() => item.Owner.Points.Fire<IMenuEvents>(s => s.OnItemClicked(item.Id)));
             Guard(() => item.Points.Fire<IMenuItemEvents>(s => s.OnClick()));
             FireApi(a => a.OnMenuItemClicked(item.Owner.Id, item.Id));
+            ClickOeItem(item);
             return true;
         }
 
@@ -255,6 +267,7 @@ namespace MailHost
                 BeginInvoke(notify);
             else
                 notify();
+            Post(() => FireOeChange(dt, folderId, objId, newParentId));
             if (!Store.FolderExists(SelectedFolder))
                 SelectedFolder = -1;
             List<int> kept = SelectedMessages.Where(id => Store.MessageExists(SelectedFolder, id)).ToList();
@@ -263,6 +276,8 @@ namespace MailHost
             RefreshView(dt >= tagDATABASE_TRANSACTION.DALVEZA_TR_INSERT_FOLDER);
             if (lost)
                 FireApi(a => a.OnMessageSelectionChanged());
+            if (lost)
+                FireOe(a => a.OnMessageSelectionChanged());
         }
 
         /// <summary>Selects a folder and messages in it, and raises both selection events.</summary>
@@ -273,6 +288,8 @@ namespace MailHost
             RefreshView(false);
             FireApi(a => a.OnFolderSelectionChanged(folderId));
             FireApi(a => a.OnMessageSelectionChanged());
+            FireOe(a => a.OnFolderSelectionChanged(folderId));
+            FireOe(a => a.OnMessageSelectionChanged());
         }
 
         /// <summary>Shows the store and the selection; the folder tree is rebuilt when folders changed.</summary>
@@ -394,6 +411,11 @@ namespace MailHost
                         }
                         return ids.Count == 0 ? text + " empty" : text.ToString().Replace('\r', ' ').Replace('\n', ' ');
                     }
+                    case "compose":
+                    case "open":
+                    case "send":
+                    case "close":
+                        return ExecuteWindow(args[0].ToLowerInvariant());
                     case "quit":
                         if (IsHandleCreated)
                             BeginInvoke((Action)Close);

@@ -25,7 +25,7 @@ namespace MailHost
     }
 
     [ComVisible(true), ClassInterface(ClassInterfaceType.None)]
-    internal class FolderManager : IFolderManager
+    internal partial class FolderManager : IFolderManager
     {
         readonly Store store;
 
@@ -51,7 +51,7 @@ namespace MailHost
     }
 
     [ComVisible(true), ClassInterface(ClassInterfaceType.None)]
-    internal class Folder : IFolder
+    internal partial class Folder : IFolder
     {
         readonly Store store;
         readonly int id;
@@ -128,7 +128,7 @@ namespace MailHost
     }
 
     [ComVisible(true), ClassInterface(ClassInterfaceType.None)]
-    internal class Message : IMessage
+    internal partial class Message : IMessage
     {
         // Header properties by id; the rest are not headers.
         static readonly Dictionary<tagMIMEPROPID, string> HeaderNames = new Dictionary<tagMIMEPROPID, string>

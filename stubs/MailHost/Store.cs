@@ -21,6 +21,9 @@ namespace MailHost
         /// <summary>Every change: (transaction, folder id, object id, new parent id).</summary>
         public event Action<tagDATABASE_TRANSACTION, int, int, int> Changed;
 
+        /// <summary>A message arrived from outside (deliver): (folder id, message id), after its insert.</summary>
+        public event Action<int, int> Delivered;
+
         public Store(string path)
         {
             Root = Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar);
@@ -193,7 +196,23 @@ namespace MailHost
             MimeMessage message = MimeMessage.Load(file);
             int id = NewId();
             Save(folderId, id, message);
+            Delivered?.Invoke(folderId, id);
             return id;
+        }
+
+        /// <summary>
+        /// Marks a message read or unread. As in an mbox, a message is read when its "Status" header
+        /// holds R; one without it is unread.
+        /// </summary>
+        public bool MarkRead(int folderId, int msgId, bool read)
+        {
+            if (!MessageExists(folderId, msgId))
+                return false;
+            MimeMessage message = Load(folderId, msgId);
+            message.Headers["Status"] = read ? "RO" : "O";
+            Save(folderId, msgId, message);
+            Raise(read ? tagDATABASE_TRANSACTION.DALVEZA_TR_READ_MESSAGE : tagDATABASE_TRANSACTION.DALVEZA_TR_UNREAD_MESSAGE, folderId, msgId, 0);
+            return true;
         }
 
         public bool DeleteMessage(int folderId, int msgId)

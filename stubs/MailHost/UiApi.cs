@@ -20,6 +20,8 @@ namespace MailHost
         public ToolStripItem Item;
         public UiState Owner;           // a button's toolbar; an item's top-level menu
         public ConnectionPoints Points;
+        public ConnectionPoints OePoints;       // the events of 001's API, on what that API made
+        public ObroVik.OE.tagWNDSTYLE Style;    // the windows a message-window toolbar is shown in
 
         public ToolStripMenuItem MenuItem => Item as ToolStripMenuItem;
     }

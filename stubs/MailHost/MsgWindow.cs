@@ -1,0 +1,74 @@
+// Stand-in for the mail client: a message window. A read window shows a stored message; a compose
+// window takes To, CC, Subject and the body, and has a Send button. Add-ins' message-window
+// toolbars sit at its top.
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using MimeKit;
+using ObroVik.OE;
+using Stubs;
+
+namespace MailHost
+{
+    internal class MsgWindow : Form
+    {
+        internal readonly int Id;
+        internal readonly tagWNDSTYLE Style;
+        internal readonly ConnectionPoints Points = new ConnectionPoints(typeof(IOEMsgWndEvents));
+        // The copies of the message-window toolbars and of their buttons.
+        internal readonly List<UiState> Toolbars = new List<UiState>(), Buttons = new List<UiState>();
+        internal readonly TextBox To = new TextBox { Dock = DockStyle.Top }, Cc = new TextBox { Dock = DockStyle.Top }, Subject = new TextBox { Dock = DockStyle.Top };
+        internal readonly TextBox Body = new TextBox { Dock = DockStyle.Fill, Multiline = true, ScrollBars = ScrollBars.Both };
+        internal bool Html;         // the body was given as HTML
+        internal bool Cancelled;    // an add-in called CancelSend while Send was being handled
+
+        internal event Action SendClicked;
+
+        /// <summary>A read window on message, or a compose window when message is null.</summary>
+        internal MsgWindow(int id, tagWNDSTYLE style, MimeMessage message)
+        {
+            Id = id;
+            Style = style;
+            Text = message == null ? "New Message" : message.Subject ?? "";
+            ClientSize = new System.Drawing.Size(600, 420);
+            // Docked last to first: the toolbars (added later), the fields, the Send button, the body.
+            Controls.Add(Body);
+            if (message == null)
+            {
+                var send = new Button { Text = "Send", Dock = DockStyle.Bottom };
+                send.Click += (s, e) => SendClicked?.Invoke();
+                Controls.Add(send);
+            }
+            foreach (var field in new[] { Tuple.Create("Subject:", Subject), Tuple.Create("CC:", Cc), Tuple.Create("To:", To) })
+            {
+                Controls.Add(field.Item2);
+                Controls.Add(new Label { Text = field.Item1, Dock = DockStyle.Top, Height = 16 });
+                field.Item2.ReadOnly = message != null;
+            }
+            if (message != null)
+            {
+                To.Text = message.To.ToString();
+                Cc.Text = message.Cc.ToString();
+                Subject.Text = message.Subject ?? "";
+                Body.Text = message.TextBody ?? message.HtmlBody ?? "";
+                Body.ReadOnly = true;
+            }
+        }
+
+        /// <summary>The message the fields make, from the account.</summary>
+        internal MimeMessage Compose()
+        {
+            var message = new MimeMessage();
+            message.From.Add(MailboxAddress.Parse(HostForm.Account));
+            InternetAddressList list;
+            if (InternetAddressList.TryParse(To.Text.Replace(';', ','), out list))
+                message.To.AddRange(list);
+            if (InternetAddressList.TryParse(Cc.Text.Replace(';', ','), out list))
+                message.Cc.AddRange(list);
+            message.Subject = Subject.Text;
+            message.Date = DateTimeOffset.Now;
+            message.Body = new TextPart(Html ? "html" : "plain") { Text = Body.Text };
+            return message;
+        }
+    }
+}
