@@ -21,8 +21,13 @@ namespace WLMailPlugin
         private const int BRIROREN_INT_STR_LENGTH = 128;
         private const int MAX_PROCESS_CHUNK = 8;
         private const int MAX_SPAM_FILES = 1;
+        private const int TOOLS_MENU_INDEX = 3;
 
         private MisaRix.WLMailApiInit wlmailApiInit;
+        private MisaRix.IWLMailApiInitEvents_EventProvider initEvents;
+        private IWLMailApiEvents_EventProvider apiEvents;
+        private IMenuEvents_EventProvider menuEvents;
+        private List<IToolbarButtonEvents_EventProvider> buttonEvents;
         private WLMailApi wlmailApiCore;
         private int wlmailApiId;
         private bool bLastPurge;
@@ -121,13 +126,6 @@ namespace WLMailPlugin
             pluginsRootKey.Close();
             pluginsRootKey = null;
         }
-
-        private const int TOOLS_MENU_INDEX = 3;
-
-        private MisaRix.IWLMailApiInitEvents_EventProvider initEvents;
-        private IWLMailApiEvents_EventProvider apiEvents;
-        private IMenuEvents_EventProvider menuEvents;
-        private List<IToolbarButtonEvents_EventProvider> buttonEvents;
 
         public Main()
         {
@@ -235,17 +233,49 @@ namespace WLMailPlugin
             apiEvents.Dispose();
             apiEvents = null;
 
-            foreach (object o in new object[] { spamBtn, nonSpamBtn, blockBtn, allowBtn, settingBtn, brirorenToolbar,
-                splitter0, spamMenu, nonSpamMenu, splitter1, blockMenu, allowMenu, splitter2, settingMenu, hideToolBarMenu,
-                splitter3, aboutMenu, brirorenSubMenu, brirorenMenu, accountManager, folderManager, wlmailApiCore })
-                Marshal.ReleaseComObject(o);
-            spamBtn = nonSpamBtn = blockBtn = allowBtn = settingBtn = null;
+            Marshal.ReleaseComObject(spamBtn);
+            spamBtn = null;
+            Marshal.ReleaseComObject(nonSpamBtn);
+            nonSpamBtn = null;
+            Marshal.ReleaseComObject(blockBtn);
+            blockBtn = null;
+            Marshal.ReleaseComObject(allowBtn);
+            allowBtn = null;
+            Marshal.ReleaseComObject(settingBtn);
+            settingBtn = null;
+            Marshal.ReleaseComObject(brirorenToolbar);
             brirorenToolbar = null;
-            splitter0 = spamMenu = nonSpamMenu = splitter1 = blockMenu = allowMenu = splitter2 = settingMenu = null;
-            hideToolBarMenu = splitter3 = aboutMenu = brirorenSubMenu = null;
+            Marshal.ReleaseComObject(splitter0);
+            splitter0 = null;
+            Marshal.ReleaseComObject(spamMenu);
+            spamMenu = null;
+            Marshal.ReleaseComObject(nonSpamMenu);
+            nonSpamMenu = null;
+            Marshal.ReleaseComObject(splitter1);
+            splitter1 = null;
+            Marshal.ReleaseComObject(blockMenu);
+            blockMenu = null;
+            Marshal.ReleaseComObject(allowMenu);
+            allowMenu = null;
+            Marshal.ReleaseComObject(splitter2);
+            splitter2 = null;
+            Marshal.ReleaseComObject(settingMenu);
+            settingMenu = null;
+            Marshal.ReleaseComObject(hideToolBarMenu);
+            hideToolBarMenu = null;
+            Marshal.ReleaseComObject(splitter3);
+            splitter3 = null;
+            Marshal.ReleaseComObject(aboutMenu);
+            aboutMenu = null;
+            Marshal.ReleaseComObject(brirorenSubMenu);
+            brirorenSubMenu = null;
+            Marshal.ReleaseComObject(brirorenMenu);
             brirorenMenu = null;
+            Marshal.ReleaseComObject(accountManager);
             accountManager = null;
+            Marshal.ReleaseComObject(folderManager);
             folderManager = null;
+            Marshal.ReleaseComObject(wlmailApiCore);
             wlmailApiCore = null;
 
             PCTWLTBWrap.WLMUninitialize();

@@ -19,7 +19,7 @@ namespace MailHost
     {
         internal readonly ConnectionPoints Points = new ConnectionPoints(typeof(MisaRix.IWLMailApiInitEvents));
 
-        public int IsActive() => 1;
+        public int IsActive() => throw new NotImplementedException();
         public void FindConnectionPoint(ref Guid riid, out IConnectionPoint ppCP) { Points.FindConnectionPoint(ref riid, out ppCP); }
         public void EnumConnectionPoints(out IEnumConnectionPoints ppEnum) { Points.EnumConnectionPoints(out ppEnum); }
     }
@@ -117,7 +117,7 @@ namespace MailHost
         public int IsSent() => store.IsSpecial(id, "Sent Items") ? 1 : 0;
         public int IsDeleted() => store.IsSpecial(id, "Deleted Items") ? 1 : 0;
         public int IsDraft() => store.IsSpecial(id, "Drafts") ? 1 : 0;
-        public int IsJunk() => 0;
+        public int IsJunk() => throw new NotImplementedException();
         public int Rename(string newName) => store.RenameFolder(id, newName) ? 1 : 0;
         public int Move(int newParentId) => store.MoveFolder(id, newParentId) ? 1 : 0;
         public int Delete() => store.DeleteFolder(id) ? 1 : 0;
