@@ -399,6 +399,57 @@ namespace Tests
         }
 
         [Fact]
+        public void InspectorMenuItemShowsInEachMessageWindowAndItsClickReachesThatInspector()
+        {
+            using (var run = Start())
+            {
+                var clicked = new List<object>();
+                int id = Deliver(run, "From: ann@example.com\nSubject: Read me");
+                run.Do("select Inbox " + id);
+                foreach (string open in new[] { "open", "compose" })
+                {
+                    run.Do(open);
+                    ADXOEInspector inspector = App(run).ActiveInspector;
+                    inspector.Menubar.Controls[0].Controls[0].Click += (sender, e) => clicked.Add(((ADXOECustomControl)sender).ParentOEWindow);
+                    Form window = Application.OpenForms.Cast<Form>().Last();
+                    Assert.Equal("&File", Shown(window, "Print HTML").OwnerItem.Text);
+                    Assert.Equal("clicked Print HTML", run.Do("menu \"Print HTML\""));
+                    Assert.Same(inspector, clicked.Last());
+                }
+                Assert.Equal(2, clicked.Count);
+                Assert.Empty(run.Errors);
+            }
+        }
+
+        [Fact]
+        public void HtmlBodyReadsTheMessageWindowsDocumentAndSetsTheComposedBody()
+        {
+            using (var run = Start())
+            {
+                int html = Deliver(run, "From: ann@example.com\nSubject: Html\nContent-Type: text/html", "<html><body bgcolor=white><p>Hi <b>there</b></p></body></html>");
+                int plain = Deliver(run, "From: ann@example.com\nSubject: Plain", "a < b");
+                run.Do("select Inbox");
+                ADXOEInspector inspector = null;
+                App(run).Inspectors.NewInspector += (sender, i) => inspector = i;
+                Folder(run, "Inbox").Items.IndexOf(html).Display();
+                Assert.Equal("<body><p>Hi <b>there</b></p></body>", inspector.CurrentItem.HTMLBody);
+                Folder(run, "Inbox").Items.IndexOf(plain).Display();
+                Assert.Matches(@"^<body>a &lt; b\s*</body>$", inspector.CurrentItem.HTMLBody);
+
+                run.Do("compose");
+                ADXOEItem item = inspector.CurrentItem;
+                item.Subject = "Styled";
+                item.HTMLBody = "<p>See <i>this</i></p>";
+                Assert.Equal("<body><p>See <i>this</i></p></body>", item.HTMLBody);
+                run.Do("send");
+                string stored = Stored(run, "Outbox", int.Parse(Regex.Match(run.List("Outbox"), @"(\d+) ""Styled""").Groups[1].Value));
+                Assert.Contains("Content-Type: text/html", stored);
+                Assert.Contains("<p>See <i>this</i></p>", stored);
+                Assert.Empty(run.Errors);
+            }
+        }
+
+        [Fact]
         public void EventsComponentHearsTheExplorerTheInspectorsAndNewMail()
         {
             using (var run = Start())

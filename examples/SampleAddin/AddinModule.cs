@@ -1,6 +1,7 @@
 // An example add-in for the mail client, built on ObroVik. A toolbar button prints the selected
-// mail, a menu item the current folder, a message-window toolbar button the window's item; an
-// events component prints what the client reports, the item of a message window on Send among it.
+// mail, a menu item the current folder, a message-window toolbar button the window's item and a
+// message-window menu item its HTML body; an events component prints what the client reports, the
+// item of a message window on Send among it.
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -28,6 +29,12 @@ namespace SampleAddin
             ADXOEMenuItem file = menu.Controls.Add(new ADXOEMenuItem { Caption = "File" });
             file.Controls.Add(new ADXOEMenuItem { Caption = "Current folder" }).Click +=
                 (s, e) => Console.WriteLine("folder: " + Application.ActiveExplorer.CurrentFolder?.FolderPath);
+
+            // The same in the message windows' menu bar.
+            var messageMenu = new ADXOEInspectorMenubar(components);
+            ADXOEMenuItem messageFile = messageMenu.Controls.Add(new ADXOEMenuItem { Caption = "File" });
+            messageFile.Controls.Add(new ADXOEMenuItem { Caption = "Print HTML" }).Click +=
+                (s, e) => Console.WriteLine("html: " + ((ADXOEInspector)((ADXOECustomControl)s).ParentOEWindow).CurrentItem.HTMLBody);
 
             var events = new ADXOEEvents(components);
             events.FolderSwitch += sender => Console.WriteLine("switched to " + ((ADXOEExplorer)sender).CurrentFolder?.Name);

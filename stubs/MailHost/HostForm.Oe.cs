@@ -26,6 +26,9 @@ namespace MailHost
         readonly Dictionary<int, ConnectionPoints> folderPoints = new Dictionary<int, ConnectionPoints>();
         // Message-window toolbars and their buttons: each message window shows a copy of them.
         readonly List<UiState> templates = new List<UiState>(), templateButtons = new List<UiState>();
+        // Message-window menus (one per style and index, on no window) and the items added to them:
+        // each message window of that style shows a copy of them.
+        readonly List<UiState> templateMenus = new List<UiState>(), templateItems = new List<UiState>();
         readonly List<MsgWindow> windows = new List<MsgWindow>();
         int lastWindowId;
         Array custom = new object[0];
@@ -187,6 +190,19 @@ namespace MailHost
             return true;
         }
 
+        /// <summary>A click on an item of a message window's menu.</summary>
+        bool ClickWindowItem(UiState item)
+        {
+            if (!item.Item.Enabled)
+                return false;
+            MsgWindow window = item.Window;
+            Guard(() => item.Owner.OePoints.Fire<IOEMenuEvents>(s => s.OnMsgWndItemClicked(item.Id, window.Id)));
+            Guard(() => item.OePoints.Fire<IOEMenuItemEvents>(s => s.OnMsgWndClick(window.Id)));
+            Guard(() => window.Points.Fire<IOEMsgWndEvents>(s => s.OnMenuItemClicked(item.Owner.Id, item.Id)));
+            FireOe(a => a.OnMsgWndMenuItemClicked(item.Owner.Id, item.Id, window.Id));
+            return true;
+        }
+
         /// <summary>A toolbar of 001's API: on the main window, or (style given) for the message windows.</summary>
         internal UiState AddOeToolbar(tagWNDSTYLE style)
         {
@@ -218,12 +234,63 @@ namespace MailHost
             return menu;
         }
 
+        /// <summary>The menu at that index of the message windows of a style; null when there is none.</summary>
+        internal UiState GetOeMsgWndMenu(tagWNDSTYLE style, int index)
+        {
+            if (index < 0 || index >= MsgWindow.MenuNames.Length)
+                return null;
+            return templateMenus.FirstOrDefault(m => m.Style == style && m.Id == index)
+                ?? Add(templateMenus, new UiState { Id = index, Item = new ToolStripMenuItem(MsgWindow.MenuNames[index]), Style = style, OePoints = new ConnectionPoints(typeof(IOEMenuEvents)) });
+        }
+
+        internal UiState FindOeMsgWndItem(tagWNDSTYLE style, int itemId) => templateItems.FirstOrDefault(i => (i.Style & style) != 0 && i.Id == itemId);
+
+        /// <summary>Adds item under a menu or a menu item: of the main window, of a message window, or of the message windows of a style.</summary>
         internal UiState AddOeMenuItem(UiState parent, ToolStripItem item)
         {
-            UiState added = AddMenuItem(parent, item);
-            if (added != null)
-                added.OePoints = new ConnectionPoints(typeof(IOEMenuItemEvents));
+            if (parent.MenuItem == null)
+                return null;
+            UiState added;
+            if (parent.Window != null)
+                added = AddWindowItem(parent.Window, parent, item, ++lastUiId);
+            else if (parent.Style != tagWNDSTYLE.OE_MSG_INVALID)
+            {
+                parent.MenuItem.DropDownItems.Add(item);
+                added = Add(templateItems, new UiState { Id = ++lastUiId, Item = item, Owner = parent.Owner ?? parent, Style = parent.Style });
+            }
+            else
+                added = AddMenuItem(parent, item);
+            added.OePoints = new ConnectionPoints(typeof(IOEMenuItemEvents));
             return added;
+        }
+
+        UiState AddWindowItem(MsgWindow window, UiState parent, ToolStripItem item, int id)
+        {
+            parent.MenuItem.DropDownItems.Add(item);
+            var added = new UiState { Id = id, Item = item, Owner = parent.Owner ?? parent, Window = window };
+            item.Click += (s, e) =>
+            {
+                if (!added.MenuItem.HasDropDownItems)
+                    ClickWindowItem(added);
+            };
+            return Add(window.Items, added);
+        }
+
+        /// <summary>Copies the items under a message-window menu, at any depth, into a window's menu.</summary>
+        void CopyItems(MsgWindow window, ToolStripMenuItem from, UiState to)
+        {
+            foreach (ToolStripItem source in from.DropDownItems)
+            {
+                UiState template = templateItems.First(i => i.Item == source);
+                var menuItem = source as ToolStripMenuItem;
+                ToolStripItem item = menuItem == null ? (ToolStripItem)new ToolStripSeparator() : new ToolStripMenuItem(source.Text) { Checked = menuItem.Checked, CheckOnClick = menuItem.CheckOnClick };
+                item.Enabled = source.Enabled;
+                item.Available = source.Available;
+                UiState copy = AddWindowItem(window, to, item, template.Id);
+                copy.OePoints = template.OePoints;
+                if (menuItem != null)
+                    CopyItems(window, menuItem, copy);
+            }
         }
 
         /// <summary>The button with this id on the toolbar, or on a message window's copy of it.</summary>
@@ -247,13 +314,15 @@ namespace MailHost
             buttons.RemoveAll(b => b == state || b.Owner == state);
             templateButtons.RemoveAll(b => b == state || b.Owner == state);
             items.Remove(state);
+            templateItems.Remove(state);
+            state.Window?.Items.Remove(state);
         }
 
         internal MsgWindow FindWindow(int id) => windows.FirstOrDefault(w => w.Id == id);
 
         /// <summary>
         /// Opens a read window on a stored message, or a compose window (message null), with copies
-        /// of the message-window toolbars made for its style, and raises OnNewMsgWnd.
+        /// of the message-window toolbars and menu items made for its style, and raises OnNewMsgWnd.
         /// </summary>
         internal MsgWindow OpenWindow(tagWNDSTYLE style, MimeMessage message)
         {
@@ -275,6 +344,14 @@ namespace MailHost
                 window.Toolbars.Add(copy);
                 window.Controls.Add(copy.Strip);
             }
+            for (int i = 0; i < window.MenuBar.Items.Count; i++)
+            {
+                var menu = new UiState { Id = i, Item = window.MenuBar.Items[i], OePoints = new ConnectionPoints(typeof(IOEMenuEvents)), Window = window };
+                window.Menus.Add(menu);
+                foreach (UiState template in templateMenus.Where(t => t.Id == i && (t.Style & style) != 0))
+                    CopyItems(window, template.MenuItem, menu);
+            }
+            window.Controls.Add(window.MenuBar);
             window.FormClosed += (s, e) =>
             {
                 windows.Remove(window);

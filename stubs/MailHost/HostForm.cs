@@ -159,6 +159,8 @@ namespace MailHost
             items.Clear();
             templates.Clear();
             templateButtons.Clear();
+            templateMenus.Clear();
+            templateItems.Clear();
             if (wasStarted)
                 FireInit(true);
         }
@@ -384,17 +386,19 @@ namespace MailHost
                     }
                     case "click":
                     {
-                        UiState button = buttons.FirstOrDefault(b => !(b.Item is ToolStripSeparator) && string.Equals(b.Item.Text, rest, StringComparison.OrdinalIgnoreCase));
-                        if (button == null)
+                        // A button of the main window, else one of the message window opened last.
+                        MsgWindow window = windows.LastOrDefault();
+                        UiState button = Captioned(buttons, rest), copy = button == null ? Captioned(window?.Buttons, rest) : null;
+                        if (button == null && copy == null)
                             return "no button " + rest;
-                        return (ClickButton(button) ? "clicked " : "disabled ") + rest;
+                        return ((copy != null ? ClickWindowButton(window, copy) : ClickButton(button)) ? "clicked " : "disabled ") + rest;
                     }
                     case "menu":
                     {
-                        UiState item = items.FirstOrDefault(i => i.MenuItem != null && string.Equals(i.Item.Text, rest, StringComparison.OrdinalIgnoreCase));
+                        UiState item = Captioned(items, rest) ?? Captioned(windows.LastOrDefault()?.Items, rest);
                         if (item == null)
                             return "no item " + rest;
-                        return (ClickItem(item) ? "clicked " : "disabled ") + rest;
+                        return ((item.Window != null ? ClickWindowItem(item) : ClickItem(item)) ? "clicked " : "disabled ") + rest;
                     }
                     case "list":
                     {
@@ -430,6 +434,12 @@ namespace MailHost
             {
                 return "error " + e.Message.Replace('\r', ' ').Replace('\n', ' ');
             }
+        }
+
+        /// <summary>The button or menu item with this caption (any case), separators aside.</summary>
+        static UiState Captioned(IEnumerable<UiState> states, string caption)
+        {
+            return states?.FirstOrDefault(s => !(s.Item is ToolStripSeparator) && string.Equals(s.Item.Text, caption, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>Splits on spaces; double quotes group words.</summary>

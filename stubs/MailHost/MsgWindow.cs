@@ -1,8 +1,10 @@
 // Stand-in for the mail client: a message window. A read window shows a stored message; a compose
-// window takes To, CC, Subject and the body, and has a Send button. Add-ins' message-window
-// toolbars sit at its top.
+// window takes To, CC, Subject and the body, and has a Send button. Its menu bar and the add-ins'
+// message-window toolbars sit at its top.
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using MimeKit;
 using ObroVik.OE;
@@ -12,15 +14,22 @@ namespace MailHost
 {
     internal class MsgWindow : Form
     {
+        /// <summary>The menus of the menu bar, by index.</summary>
+        internal static readonly string[] MenuNames = { "&File", "&Edit", "&View", "&Tools", "&Message", "&Help" };
+
         internal readonly int Id;
         internal readonly tagWNDSTYLE Style;
         internal readonly ConnectionPoints Points = new ConnectionPoints(typeof(IOEMsgWndEvents));
         // The copies of the message-window toolbars and of their buttons.
         internal readonly List<UiState> Toolbars = new List<UiState>(), Buttons = new List<UiState>();
+        // The menu bar, its menus by index and the items on them.
+        internal readonly MenuStrip MenuBar = new MenuStrip();
+        internal readonly List<UiState> Menus = new List<UiState>(), Items = new List<UiState>();
         internal readonly TextBox To = new TextBox { Dock = DockStyle.Top }, Cc = new TextBox { Dock = DockStyle.Top }, Subject = new TextBox { Dock = DockStyle.Top };
         internal readonly TextBox Body = new TextBox { Dock = DockStyle.Fill, Multiline = true, ScrollBars = ScrollBars.Both };
         internal bool Html;         // the body was given as HTML
         internal bool Cancelled;    // an add-in called CancelSend while Send was being handled
+        readonly string html;       // a read window's HTML body, when its message has one
 
         internal event Action SendClicked;
 
@@ -31,7 +40,10 @@ namespace MailHost
             Style = style;
             Text = message == null ? "New Message" : message.Subject ?? "";
             ClientSize = new System.Drawing.Size(600, 420);
-            // Docked last to first: the toolbars (added later), the fields, the Send button, the body.
+            foreach (string menu in MenuNames)
+                MenuBar.Items.Add(new ToolStripMenuItem(menu));
+            MainMenuStrip = MenuBar;
+            // Docked last to first: the menu bar and the toolbars (added later), the fields, the Send button, the body.
             Controls.Add(Body);
             if (message == null)
             {
@@ -51,7 +63,23 @@ namespace MailHost
                 Cc.Text = message.Cc.ToString();
                 Subject.Text = message.Subject ?? "";
                 Body.Text = message.TextBody ?? message.HtmlBody ?? "";
+                html = message.HtmlBody;
                 Body.ReadOnly = true;
+            }
+        }
+
+        /// <summary>
+        /// The content of the body as HTML: a read window's HTML body (within its body element),
+        /// what SetBodyHTML set, or else the text, encoded.
+        /// </summary>
+        internal string HtmlBody
+        {
+            get
+            {
+                if (html == null)
+                    return Html ? Body.Text : WebUtility.HtmlEncode(Body.Text);
+                Match body = Regex.Match(html, "<body[^>]*>(.*)</body>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                return body.Success ? body.Groups[1].Value : html;
             }
         }
 

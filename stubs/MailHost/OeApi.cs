@@ -120,9 +120,14 @@ namespace MailHost
         public void OpenCurrentMessage() { Host.OpenCurrent(); }
         public void ComposeMessage() { Host.OpenWindow(tagWNDSTYLE.OE_MSG_SEND_WND, null); }
 
-        /// <summary>The message windows here have no menu bar.</summary>
-        public IOEMenu GetMsgWndMenu(int wndStyle, int index) => null;
-        public IOEMenuItem GetMsgWndMenuItem(int wndStyle, int itemId) => throw new NotImplementedException();
+        /// <summary>The menu at that index of the message windows of that style; what is added to it shows in each of them.</summary>
+        public IOEMenu GetMsgWndMenu(int wndStyle, int index)
+        {
+            UiState menu = Host.GetOeMsgWndMenu((tagWNDSTYLE)wndStyle, index);
+            return menu == null ? null : ComRuntime.Wrap<IOEMenu>(new OeMenu(this, menu));
+        }
+
+        public IOEMenuItem GetMsgWndMenuItem(int wndStyle, int itemId) => OeMenuItem.Wrap(this, Host.FindOeMsgWndItem((tagWNDSTYLE)wndStyle, itemId));
 
         internal static UiState Made(List<UiState> made, UiState state)
         {
@@ -261,19 +266,19 @@ namespace MailHost
 
         OeMenuItem(OeApi api, UiState state) { this.api = api; this.state = state; }
 
+        internal static IOEMenuItem Wrap(OeApi api, UiState item) => item == null ? null : ComRuntime.Wrap<IOEMenuItem>(new OeMenuItem(api, item));
+
         /// <summary>Adds item under a menu or a menu item, at position (0-based) or, with -1, at the end.</summary>
         internal static IOEMenuItem Add(OeApi api, UiState parent, ToolStripItem item, int position)
         {
             UiState added = OeApi.Made(api.Items, api.Host.AddOeMenuItem(parent, item));
-            if (added == null)
-                return null;
-            if (position >= 0)
+            if (added != null && position >= 0)
             {
                 ToolStripItemCollection siblings = parent.MenuItem.DropDownItems;
                 siblings.Remove(item);
                 siblings.Insert(Math.Min(position, siblings.Count), item);
             }
-            return ComRuntime.Wrap<IOEMenuItem>(new OeMenuItem(api, added));
+            return Wrap(api, added);
         }
 
         public void FindConnectionPoint(ref Guid riid, out IConnectionPoint ppCP) { state.OePoints.FindConnectionPoint(ref riid, out ppCP); }
@@ -361,12 +366,16 @@ namespace MailHost
             return toolbar == null ? null : ComRuntime.Wrap<IOEToolbar>(new OeToolbar(api, toolbar));
         }
 
-        /// <summary>The message windows here have no menu bar.</summary>
-        public IOEMenu GetMenu(int menuIdx) => null;
-        public IOEMenuItem GetMenuItem(int itemId) => null;
+        public IOEMenu GetMenu(int menuIdx)
+        {
+            UiState menu = window.Menus.ElementAtOrDefault(menuIdx);
+            return menu == null ? null : ComRuntime.Wrap<IOEMenu>(new OeMenu(api, menu));
+        }
 
-        /// <summary>The window's body is a plain text box, with no HTML document.</summary>
-        public object GetIHTMLDocument2() => null;
+        public IOEMenuItem GetMenuItem(int itemId) => OeMenuItem.Wrap(api, window.Items.FirstOrDefault(i => i.Id == itemId));
+
+        /// <summary>A plain document holding the body as HTML (HtmlDocument.cs).</summary>
+        public object GetIHTMLDocument2() => new HtmlDocument(window.HtmlBody);
 
         public string GetBcc() => throw new NotImplementedException();
         public void SetBcc(string address) => throw new NotImplementedException();

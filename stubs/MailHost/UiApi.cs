@@ -21,7 +21,8 @@ namespace MailHost
         public UiState Owner;           // a button's toolbar; an item's top-level menu
         public ConnectionPoints Points;
         public ConnectionPoints OePoints;       // the events of 001's API, on what that API made
-        public ObroVik.OE.tagWNDSTYLE Style;    // the windows a message-window toolbar is shown in
+        public ObroVik.OE.tagWNDSTYLE Style;    // the windows a message-window toolbar or menu is shown in
+        public MsgWindow Window;        // the message window a menu or menu item is on
 
         public ToolStripMenuItem MenuItem => Item as ToolStripMenuItem;
     }
