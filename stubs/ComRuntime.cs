@@ -65,14 +65,21 @@ namespace Stubs
 		{
 			if (impl == null)
 				return default(T);
-			IntPtr unk = Marshal.GetIUnknownForObject(impl);
-			IntPtr fwd = fwd_wrap(unk);
-			Marshal.Release(unk);
+			IntPtr fwd = Forwarder(impl);
 			try {
 				return (T)Marshal.GetObjectForIUnknown(fwd);
 			} finally {
 				Marshal.Release(fwd);
 			}
+		}
+
+		/// <summary>The native forwarder to impl that Wrap makes, with one reference for the caller.</summary>
+		internal static IntPtr Forwarder(object impl)
+		{
+			IntPtr unk = Marshal.GetIUnknownForObject(impl);
+			IntPtr fwd = fwd_wrap(unk);
+			Marshal.Release(unk);
+			return fwd;
 		}
 	}
 

@@ -20,18 +20,18 @@ namespace Tests
     {
         private const string Alternative = "--b\nContent-Type: text/plain\n\nplain text\n--b\nContent-Type: text/html\n\n<p>html text</p>\n--b--\n";
 
-        private static Running Start()
+        internal static Running Start()
         {
             return new Running(addin: Running.AddinPath);
         }
 
-        private static ADXOEApplication App(Running run)
+        internal static ADXOEApplication App(Running run)
         {
             return ((AddinModule)run.Plugin).Application;
         }
 
         /// <summary>The example's component of that type: the first one (a forms manager adds an ADXOEEvents of its own).</summary>
-        private static T Component<T>(Running run)
+        internal static T Component<T>(Running run)
         {
             return ((AddinModule)run.Plugin).GetContainer().Components.OfType<T>().First();
         }

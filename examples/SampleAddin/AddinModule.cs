@@ -4,8 +4,10 @@
 // item of a message window on Send among it.
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 using ObroVik.OE;
 
 namespace SampleAddin
@@ -17,8 +19,11 @@ namespace SampleAddin
 
         public AddinModule()
         {
+            // The button's picture: a plain square.
+            Images = new ImageList();
+            Images.Images.Add(new Bitmap(16, 16));
             var toolbar = new ADXOEExplorerToolbar(components) { ToolbarName = "Sample" };
-            toolbar.Controls.Add(new ADXOEToolbarButton { Caption = "Mail info" }).Click += (s, e) => PrintSelection();
+            toolbar.Controls.Add(new ADXOEToolbarButton { Caption = "Mail info", Image = 0 }).Click += (s, e) => PrintSelection();
 
             var messageToolbar = new ADXOEInspectorToolbar(components) { ToolbarName = "Sample message" };
             messageToolbar.Controls.Add(new ADXOEToolbarButton { Caption = "Item info" }).Click +=

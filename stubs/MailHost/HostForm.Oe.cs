@@ -30,7 +30,6 @@ namespace MailHost
         // each message window of that style shows a copy of them.
         readonly List<UiState> templateMenus = new List<UiState>(), templateItems = new List<UiState>();
         readonly List<MsgWindow> windows = new List<MsgWindow>();
-        int lastWindowId;
         Array custom = new object[0];
 
         /// <summary>The add-ins connected, in the order they were loaded.</summary>
@@ -326,7 +325,7 @@ namespace MailHost
         /// </summary>
         internal MsgWindow OpenWindow(tagWNDSTYLE style, MimeMessage message)
         {
-            var window = new MsgWindow(++lastWindowId, style, message);
+            var window = new MsgWindow(style, message);
             window.SendClicked += () => Send(window);
             foreach (UiState template in templates.Where(t => (t.Style & style) != 0))
             {

@@ -1,6 +1,6 @@
 // Stand-in for the mail client and its plug-in API: the main window. It shows the store (folder
-// tree, message list), carries the plug-ins' toolbars and menu items, loads the registered
-// plug-ins, raises the API's events and answers typed commands.
+// tree, message list, preview pane) in the client's panes, carries the plug-ins' toolbars and menu
+// items, loads the registered plug-ins, raises the API's events and answers typed commands.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -17,7 +17,7 @@ using WLMailToolbarStub;
 
 namespace MailHost
 {
-    public partial class HostForm : Form
+    public partial class HostForm : Form, IHostWindow
     {
         static readonly string HostDir = Path.GetDirectoryName(typeof(HostForm).Assembly.Location);
 
@@ -31,9 +31,11 @@ namespace MailHost
         bool started;       // OnInit raised and OnShutdown not yet
         bool updating;      // the host is filling the controls in, so their events are its own
 
-        readonly MenuStrip menuBar = new MenuStrip();
-        readonly TreeView tree = new TreeView { Dock = DockStyle.Left, Width = 220, HideSelection = false };
-        readonly ListView list = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true, MultiSelect = true, HideSelection = false };
+        readonly MenuStrip menuBar = new MenuBar();
+        readonly TreeView tree = new FolderTree { Dock = DockStyle.Fill, HideSelection = false };
+        readonly ListView list = new MessageList { View = View.Details, FullRowSelect = true, MultiSelect = true, HideSelection = false };
+        readonly TextBox preview = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both };
+        Control panes;      // the message view, once the panes are shown
 
         public Store Store { get; }
         public List<object> Plugins { get; } = new List<object>();
@@ -53,10 +55,7 @@ namespace MailHost
             foreach (string menu in new[] { "&File", "&Edit", "&View", "&Tools", "&Help" })
                 menuBar.Items.Add(new ToolStripMenuItem(menu));
             ((ToolStripMenuItem)menuBar.Items[0]).DropDownItems.Add("E&xit", null, (s, e) => Close());
-            // Docked last to first: the menu bar, the plug-ins' toolbars below it, the tree, the list.
-            Controls.Add(list);
-            Controls.Add(new Splitter { Dock = DockStyle.Left });
-            Controls.Add(tree);
+            // Docked last to first: the menu bar, the plug-ins' toolbars below it, the panes (ShowPanes).
             Controls.Add(menuBar);
             MainMenuStrip = menuBar;
 
@@ -81,6 +80,7 @@ namespace MailHost
             SelectedFolder = Store.SpecialFolder("Inbox");
             RefreshView(true);
 
+            Win32.Register();
             cookies.Add(ComRuntime.Register(typeof(MisaRix.WLMailApiInitClass), () => Add(inits, new WLMailApiInit())));
             cookies.Add(ComRuntime.Register(typeof(WLMailApiClass), () => Add(apis, new WLMailApi(this))));
             cookies.Add(ComRuntime.Register(typeof(SelviTia.FolderManagerClass), () => new FolderManager(Store)));
@@ -88,6 +88,34 @@ namespace MailHost
             RegisterOe();
             Backend.Register(dataPath);
             Backend.Restart += OnBackendRestart;
+        }
+
+        public string ClassName => "Outlook Express Browser Class";
+        protected override void WndProc(ref System.Windows.Forms.Message m) => User32.Receive(this, ref m);
+        void IHostWindow.OwnWndProc(ref System.Windows.Forms.Message m) => base.WndProc(ref m);
+
+        /// <summary>
+        /// The client's panes, made and shown once the add-ins have started, so that their hooks see
+        /// each one created and shown: the Outlook bar, the navigation pane (the folder tree above the
+        /// contacts) and the message view (the message list above the preview pane).
+        /// </summary>
+        void ShowPanes()
+        {
+            if (panes != null)
+                return;
+            panes = new Pane("Outlook Express Message View").Arrange(0.4f, list, new Pane("ME_DocHost", preview));
+            panes.Dock = DockStyle.Fill;
+            var navigation = new Pane("Outlook Express Navigation Pane", new Pane("Outlook Express Pane Frame") { Dock = DockStyle.Fill }
+                .Arrange(0.3f, new Pane("ThorTreeViewWndClass", tree), new Pane("Outlook Express Address Book Control"))) { Dock = DockStyle.Left, Width = 220 };
+            var bar = new Pane("Outlook Express Outlook Bar").Arrange(0, new Pane("Outlook Express Outlook Bar Frame"));
+            bar.Dock = DockStyle.Left;
+            bar.Width = 60;
+            foreach (Control pane in new[] { bar, navigation, new Splitter { Dock = DockStyle.Left }, panes })
+            {
+                Controls.Add(Pane.Hidden(pane));
+                Controls.SetChildIndex(pane, 0);
+                Pane.ShowAll(pane);
+            }
         }
 
         static T Add<T>(List<T> live, T created)
@@ -140,6 +168,7 @@ namespace MailHost
                         }
             LoadAddins();
             FireInit(true);
+            ShowPanes();
         }
 
         /// <summary>Raises OnShutdown, takes the plug-ins' toolbars and menu items off the window, raises OnInit.</summary>
@@ -322,6 +351,8 @@ namespace MailHost
                         list.Items.Add(item).Selected = SelectedMessages.Contains(id);
                     }
                 list.EndUpdate();
+                MimeMessage shown = SelectedMessages.Count > 0 ? Store.Load(SelectedFolder, SelectedMessages[0]) : null;
+                preview.Text = shown?.TextBody ?? shown?.HtmlBody ?? "";
             }
             finally
             {

@@ -12,12 +12,12 @@ using Stubs;
 
 namespace MailHost
 {
-    internal class MsgWindow : Form
+    internal class MsgWindow : Form, IHostWindow
     {
         /// <summary>The menus of the menu bar, by index.</summary>
         internal static readonly string[] MenuNames = { "&File", "&Edit", "&View", "&Tools", "&Message", "&Help" };
 
-        internal readonly int Id;
+        internal readonly int Id;   // the window's handle, as the client's message windows have it
         internal readonly tagWNDSTYLE Style;
         internal readonly ConnectionPoints Points = new ConnectionPoints(typeof(IOEMsgWndEvents));
         // The copies of the message-window toolbars and of their buttons.
@@ -34,17 +34,17 @@ namespace MailHost
         internal event Action SendClicked;
 
         /// <summary>A read window on message, or a compose window when message is null.</summary>
-        internal MsgWindow(int id, tagWNDSTYLE style, MimeMessage message)
+        internal MsgWindow(tagWNDSTYLE style, MimeMessage message)
         {
-            Id = id;
             Style = style;
             Text = message == null ? "New Message" : message.Subject ?? "";
             ClientSize = new System.Drawing.Size(600, 420);
             foreach (string menu in MenuNames)
                 MenuBar.Items.Add(new ToolStripMenuItem(menu));
             MainMenuStrip = MenuBar;
-            // Docked last to first: the menu bar and the toolbars (added later), the fields, the Send button, the body.
-            Controls.Add(Body);
+            // Docked last to first: the menu bar and the toolbars (added later), the fields, the Send
+            // button, the body (held by the document host, laid out in the room left).
+            Controls.Add(new Pane(null) { Dock = DockStyle.Fill }.Arrange(0, new Pane("ME_DocHost", Body)));
             if (message == null)
             {
                 var send = new Button { Text = "Send", Dock = DockStyle.Bottom };
@@ -66,7 +66,12 @@ namespace MailHost
                 html = message.HtmlBody;
                 Body.ReadOnly = true;
             }
+            Id = (int)Handle;
         }
+
+        public string ClassName => "ATH_Note";
+        protected override void WndProc(ref System.Windows.Forms.Message m) => User32.Receive(this, ref m);
+        void IHostWindow.OwnWndProc(ref System.Windows.Forms.Message m) => base.WndProc(ref m);
 
         /// <summary>
         /// The content of the body as HTML: a read window's HTML body (within its body element),

@@ -234,8 +234,9 @@ namespace MailHost
         public int IsEnabled() => state.Item.Enabled ? 1 : 0;
         public string GetName() => state.Item.Text ?? "";
         public IOEButton CreateSubSeparator() => throw new NotImplementedException();
-        public void SetPicture(IPictureDisp normal) => throw new NotImplementedException();
-        public void SetPictureMouseOver(IPictureDisp over) => throw new NotImplementedException();
+        /// <summary>The pictures are kept; their bitmap handles come from another library's memory and are not drawn.</summary>
+        public void SetPicture(ObroVik.OE.IPictureDisp normal) { state.Picture = normal; }
+        public void SetPictureMouseOver(ObroVik.OE.IPictureDisp over) { state.PictureMouseOver = over; }
     }
 
     [ComVisible(true), ClassInterface(ClassInterfaceType.None)]

@@ -23,6 +23,7 @@ namespace MailHost
         public ConnectionPoints OePoints;       // the events of 001's API, on what that API made
         public ObroVik.OE.tagWNDSTYLE Style;    // the windows a message-window toolbar or menu is shown in
         public MsgWindow Window;        // the message window a menu or menu item is on
+        public ObroVik.OE.IPictureDisp Picture, PictureMouseOver;  // a button's pictures, as 001's API gave them
 
         public ToolStripMenuItem MenuItem => Item as ToolStripMenuItem;
     }

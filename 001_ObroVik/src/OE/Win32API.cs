@@ -26,7 +26,8 @@ namespace ObroVik.OE
 		[DllImport("user32.dll")]
 		public static extern IntPtr SetActiveWindow(IntPtr hWnd);
 
+		// Mono hands a ref interface back to the caller only when it is marked [In, Out].
 		[DllImport("oleaut32.dll")]
-		public static extern int OleCreatePictureIndirect(ref PICTDESC pPictDesc, ref Guid riid, bool fOwn, ref IPictureDisp ppvObj);
+		public static extern int OleCreatePictureIndirect(ref PICTDESC pPictDesc, ref Guid riid, bool fOwn, [In, Out] ref IPictureDisp ppvObj);
 	}
 }
