@@ -68,7 +68,7 @@ namespace Tests
                     yield return i;
         }
 
-        private static IEnumerable<Control> All(Control c)
+        internal static IEnumerable<Control> All(Control c)
         {
             foreach (Control child in c.Controls)
                 foreach (Control d in new[] { child }.Concat(All(child)))
@@ -110,7 +110,7 @@ namespace Tests
                 {
                     Console.SetOut(console);
                 }
-                Assert.Equal(new[] { "shutting down", "finalized", "initialized", "started" }, output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
+                Assert.Equal(new[] { "shutting down", "finalized", "initialized", "started", @"region shown for \\Storage Folders\Inbox" }, output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
 
                 var module = (AddinModule)run.Plugin;
                 bool barsLeft = true;

@@ -18,9 +18,9 @@ namespace Tests
     /// </summary>
     public class AddinWindowTests
     {
-        private static Form LastWindow()
+        internal static Form LastWindow()
         {
-            return Application.OpenForms.Cast<Form>().Last();
+            return Application.OpenForms.OfType<MsgWindow>().Last();
         }
 
         [Fact]
@@ -47,9 +47,9 @@ namespace Tests
                 window.Activated += (sender, e) => seen.Add("window activated");
                 window.Deactivate += (sender, e) => seen.Add("window deactivated");
                 run.Host.Activated += (sender, e) => seen.Add("explorer activated");
-                inspector.Activate();
                 explorer.Activate();
-                Assert.Equal(new[] { "window activated", "window deactivated", "explorer activated" }, seen);
+                inspector.Activate();
+                Assert.Equal(new[] { "window deactivated", "explorer activated", "window activated" }, seen);
                 Assert.Empty(run.Errors);
             }
         }

@@ -38,6 +38,8 @@ namespace Tests
                 File.WriteAllText(QueueFile, queue);
             if (Directory.Exists(FilterDir))
                 Directory.Delete(FilterDir, true);
+            // The regions' sizes from earlier runs.
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\ObroVik\Regions", false);
             registered = addin ?? PluginPath;
             Program.Register(registered, true);
             Start();

@@ -1,6 +1,6 @@
-// The forms manager of the example: it shows FolderRegion below the explorer's message list. It is
-// built only when ObroVik builds its region forms (WithRegion in SampleAddin.csproj).
+// The forms manager of the example: it shows FolderRegion below the explorer's message list.
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using ObroVik.OE;
 
@@ -20,6 +20,8 @@ namespace SampleAddin
     {
         public FolderRegion()
         {
+            Text = "Folder";
+            Size = new Size(240, 120);
             var label = new Label { Dock = DockStyle.Fill };
             Controls.Add(label);
             OBDELIXAfterFormShow += (s, e) => Console.WriteLine("region shown for " + (label.Text = Explorer?.CurrentFolder?.FolderPath));

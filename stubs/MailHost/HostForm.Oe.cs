@@ -354,11 +354,13 @@ namespace MailHost
             window.FormClosed += (s, e) =>
             {
                 windows.Remove(window);
+                User32.SetActiveWindow(Handle);
                 Guard(() => window.Points.Fire<IOEMsgWndEvents>(x => x.OnClose(0)));
                 FireOe(a => a.OnMsgWndClosed(window.Id, 0));
             };
             windows.Add(window);
             window.Show();
+            User32.SetActiveWindow(window.Handle);
             FireOe(a => a.OnNewMsgWnd(window.Id));
             return window;
         }

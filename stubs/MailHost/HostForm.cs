@@ -169,6 +169,7 @@ namespace MailHost
             LoadAddins();
             FireInit(true);
             ShowPanes();
+            User32.SetActiveWindow(Handle);
         }
 
         /// <summary>Raises OnShutdown, takes the plug-ins' toolbars and menu items off the window, raises OnInit.</summary>

@@ -36,7 +36,7 @@ namespace Stubs
     {
         const int GWL_WNDPROC = -4, GWL_STYLE = -16, GW_HWNDNEXT = 2, GW_CHILD = 5, SW_HIDE = 0;
         const int WS_VISIBLE = 0x10000000, WS_CHILD = 0x40000000;
-        const int WM_DESTROY = 2, WM_ACTIVATE = 6, WM_SHOWWINDOW = 0x18, WM_WINDOWPOSCHANGING = 0x46;
+        const int WM_DESTROY = 2, WM_SIZE = 5, WM_ACTIVATE = 6, WM_SHOWWINDOW = 0x18, WM_WINDOWPOSCHANGING = 0x46;
         const int WM_KEYDOWN = 0x100, WM_KEYUP = 0x101, WM_CHAR = 0x102, WM_SYSKEYDOWN = 0x104, WM_SYSKEYUP = 0x105, WM_SYSCHAR = 0x106;
         const int WH_KEYBOARD = 2, WH_CALLWNDPROC = 4;
         const uint SWP_NOSIZE = 1, SWP_NOMOVE = 2, SWP_NOZORDER = 4, SWP_SHOWWINDOW = 0x40, SWP_HIDEWINDOW = 0x80;
@@ -300,8 +300,9 @@ namespace Stubs
         }
 
         /// <summary>
-        /// Shows or hides a window. A child window gets WM_SHOWWINDOW first when that changes its
-        /// state (Mono sends it only to top-level windows and to the children of a window shown).
+        /// Shows or hides a window. A child window whose state that changes then gets
+        /// WM_SHOWWINDOW (Mono sends it only to top-level windows and to the children of a window
+        /// shown, and its own handling of it expects the new state).
         /// </summary>
         public static bool ShowWindow(IntPtr h, int cmd)
         {
@@ -309,16 +310,17 @@ namespace Stubs
             if (c == null)
                 return false;
             bool was = IsVisibleFlag(h), show = cmd != SW_HIDE;
+            c.Visible = show;
             if (was != show && c.Parent != null)
                 SendMessage(h, WM_SHOWWINDOW, (IntPtr)(show ? 1 : 0), IntPtr.Zero);
-            c.Visible = show;
             return was;
         }
 
         /// <summary>
         /// Moves a window: WM_WINDOWPOSCHANGING goes through its chain with the WINDOWPOS (the
-        /// effective position and size, below 2 GiB), and the window takes the WINDOWPOS as the chain
-        /// left it. Positions are in the parent's client area, or on the screen for a top-level window.
+        /// effective position and size, below 2 GiB), the window takes the WINDOWPOS as the chain
+        /// left it, and gets WM_SIZE when its size changed, as Windows' default procedure sends it.
+        /// Positions are in the parent's client area, or on the screen for a top-level window.
         /// </summary>
         public static int SetWindowPos(IntPtr h, IntPtr after, int x, int y, int cx, int cy, uint flags)
         {
@@ -343,6 +345,8 @@ namespace Stubs
                 BoundsSpecified specified = ((flags & SWP_NOMOVE) == 0 ? BoundsSpecified.Location : 0) | ((flags & SWP_NOSIZE) == 0 ? BoundsSpecified.Size : 0);
                 if (specified != BoundsSpecified.None)
                     c.SetBounds(Marshal.ReadInt32(pos, 16), Marshal.ReadInt32(pos, 20), Marshal.ReadInt32(pos, 24), Marshal.ReadInt32(pos, 28), specified);
+                if (c.Size != bounds.Size)
+                    SendMessage(h, WM_SIZE, IntPtr.Zero, (IntPtr)(c.ClientSize.Width | c.ClientSize.Height << 16));
                 if ((flags & SWP_NOZORDER) == 0)
                     ZOrder(c, after);
                 if ((flags & (SWP_SHOWWINDOW | SWP_HIDEWINDOW)) != 0)
@@ -385,7 +389,7 @@ namespace Stubs
         /// Makes the top-level window of h the active one: the one active before gets WM_ACTIVATE
         /// (WA_INACTIVE), then this one (WA_ACTIVE). Answers the one active before.
         /// </summary>
-        static IntPtr SetActiveWindow(IntPtr h)
+        public static IntPtr SetActiveWindow(IntPtr h)
         {
             Control c = ControlOf(h);
             IntPtr old = active;
@@ -433,7 +437,7 @@ namespace Stubs
         }
 
         /// <summary>Queues a message for the window's thread; a host window's WndProc passes it to Receive when it arrives.</summary>
-        static bool PostMessage(IntPtr h, int msg, IntPtr wParam, IntPtr lParam)
+        public static bool PostMessage(IntPtr h, int msg, IntPtr wParam, IntPtr lParam)
         {
             return IsWindow(h) && (bool)XPost.Invoke(null, new[] { h, Enum.ToObject(Msg, msg), wParam, lParam });
         }

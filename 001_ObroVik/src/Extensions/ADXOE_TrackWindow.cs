@@ -102,9 +102,9 @@ namespace ObroVik.Extensions
             }
             set
             {
-                // Only setting false does anything: the atom is deleted and ownership given up;
-                // setting true is ignored.
-                if (value != fHookAlreadyExists && !value)
+                // Only setting false does anything: the instance whose first read created the
+                // atom deletes it and gives up ownership; setting true is ignored.
+                if (!value && !fHookAlreadyExists)
                 {
                     oeHook_Atom = WindowsAPI.FindAtom(oeHook_Atom_Name);
                     if (oeHook_Atom > 0)

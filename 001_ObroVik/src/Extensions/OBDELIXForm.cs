@@ -301,7 +301,9 @@ namespace ObroVik.Extensions
             {
                 if ((int)WindowsAPI.SendMessage(app, (int)SubclassMessages.msgAddForm, IntPtr.Zero, param) == SubclassMessages.Reply)
                 {
+                    // The region is laid out again with the container's header, then shows this form.
                     fInjected = true;
+                    fAppWindow.ObdelixRefresh();
                     WindowsAPI.SendMessage(app, (int)SubclassMessages.msgSetActivate, IntPtr.Zero, param);
                     return;
                 }
@@ -540,6 +542,7 @@ namespace ObroVik.Extensions
                 {
                     Marshal.FreeHGlobal(param);
                 }
+                fAppWindow.ObdelixRefresh();
                 return;
             }
             if (!fSubclassed)
@@ -585,10 +588,16 @@ namespace ObroVik.Extensions
         #endregion
 
         #region Messages
+        /// <summary>
+        /// Hidden, the form gives its room back; shown again by the add-in, it takes its region
+        /// of the same app window again.
+        /// </summary>
         protected override void OnVisibleChanged(EventArgs e)
         {
             if (!Visible)
                 ReleaseHost();
+            else if (!fSubclassed && !fInjected && fAppWindow != null && WindowsAPI.IsWindow(fAppWindow.Handle))
+                ObdelixShow();
             base.OnVisibleChanged(e);
         }
 

@@ -99,7 +99,8 @@ namespace ObroVik.OE
 				if ((int)m.WParam == 88)
 				{
 					OBDELIXAuditWindowParam auditParam = (OBDELIXAuditWindowParam)Marshal.PtrToStructure(m.LParam, typeof(OBDELIXAuditWindowParam));
-					_formsManager.OnProcessWindow(auditParam.itemType, auditParam.HostHandle, auditParam.Handle, auditParam.Visible);
+					// The window outlives Dispose, which drops the forms manager: then nobody is told.
+					_formsManager?.OnProcessWindow(auditParam.itemType, auditParam.HostHandle, auditParam.Handle, auditParam.Visible);
 				}
 			}
 		}
