@@ -177,6 +177,7 @@ namespace Tests
                 run.Pump();
                 Assert.Equal(new object[] { joined }, closed);
                 Assert.False(joined.Visible);
+                Assert.False(header.Visible);
                 Assert.Empty(run.Errors);
             }
         }
