@@ -455,6 +455,7 @@ namespace Tests
             using (var run = Start())
             {
                 int id = Deliver(run, "From: ann@example.com\nSubject: Hi");
+                run.Do("select Drafts");
                 ADXOEEvents events = Component<ADXOEEvents>(run);
                 var seen = new List<string>();
                 events.ExplorerActivate += (sender, e) => seen.Add("ExplorerActivate");

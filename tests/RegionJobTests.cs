@@ -218,6 +218,35 @@ namespace Tests
         }
 
         [Fact]
+        public void RegionsFollowTheFolderTheUserOpens()
+        {
+            using (var run = AddinJobTests.Start())
+            {
+                ADXOEFormsCollectionItem example = Forms(run).Items[0];
+                var drafts = new ADXOEFormsCollectionItem { ExplorerLayout = ADXOEExplorerLayout.TopSubpane, FolderName = @"\\Storage Folders\Drafts", FormClassName = typeof(FolderRegion).FullName };
+                Forms(run).Items.Add(drafts);
+                ADXOEForm inbox = example.FormInstances(0);
+
+                run.Do("select \"Sent Items\"");
+                ADXOEForm sent = example.FormInstances(example.FormInstanceCount - 1);
+                Assert.NotSame(inbox, sent);
+                Assert.False(inbox.Visible);
+                Assert.True(sent.Visible);
+                Assert.Equal(@"\\Storage Folders\Sent Items", sent.Controls[0].Text);
+                Assert.Equal(0, drafts.FormInstanceCount);
+
+                run.Do("select Drafts");
+                Assert.True(drafts.FormInstances(0).Visible);
+                run.Do("select Inbox");
+                Assert.False(drafts.FormInstances(0).Visible);
+                Assert.True(inbox.Visible);
+                Control list = Window(run.Host, "Outlook Express Message List");
+                Assert.Equal(new Rectangle(0, 0, list.Parent.Width, inbox.Top - Splitter), list.Bounds);
+                Assert.Empty(run.Errors);
+            }
+        }
+
+        [Fact]
         public void RegionSizeDraggedWithTheSplitterIsKeptAndUsedOnTheNextShow()
         {
             using (var run = AddinJobTests.Start())

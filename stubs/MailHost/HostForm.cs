@@ -312,15 +312,26 @@ namespace MailHost
                 FireOe(a => a.OnMessageSelectionChanged());
         }
 
-        /// <summary>Selects a folder and messages in it, and raises both selection events.</summary>
+        /// <summary>
+        /// Selects a folder and messages in it, and raises the selection events. On a folder switch
+        /// the message view is hidden and shown again for the new folder, as in the client; the
+        /// folder already open only has its messages selected.
+        /// </summary>
         void SelectMail(int folderId, List<int> messages)
         {
+            bool switched = folderId != SelectedFolder;
+            if (switched && panes != null)
+                User32.ShowWindow(panes.Handle, 0);
             SelectedFolder = folderId;
             SelectedMessages = messages.Where(id => Store.MessageExists(folderId, id)).Distinct().ToList();
             RefreshView(false);
-            FireApi(a => a.OnFolderSelectionChanged(folderId));
+            if (switched && panes != null)
+                User32.ShowWindow(panes.Handle, 8);
+            if (switched)
+                FireApi(a => a.OnFolderSelectionChanged(folderId));
             FireApi(a => a.OnMessageSelectionChanged());
-            FireOe(a => a.OnFolderSelectionChanged(folderId));
+            if (switched)
+                FireOe(a => a.OnFolderSelectionChanged(folderId));
             FireOe(a => a.OnMessageSelectionChanged());
         }
 

@@ -556,6 +556,8 @@ namespace ObroVik.Extensions
             // one hides.
             fContainerForm.HideAllForm();
             fContainerForm.ListForm.Clear();
+            // The top region on the window, this one or a later one, knows the whole area.
+            WindowsAPI.WINDOWPOS main = AppWindowArea(fAppWindow.Handle);
 
             if (fAppWindow.CurrentProcEqualMyNewProc())
             {
@@ -581,7 +583,6 @@ namespace ObroVik.Extensions
             }
             fContainerForm.Pane.Hide();
             fSplitter.Hide();
-            WindowsAPI.WINDOWPOS main = fAppWindow.MainPos;
             WindowsAPI.SetWindowPosAndRestoreStyle(fAppWindow.Handle, IntPtr.Zero, main.x, main.y, main.cx, main.cy,
                 WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE);
         }
