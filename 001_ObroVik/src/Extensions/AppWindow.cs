@@ -296,7 +296,7 @@ namespace ObroVik.Extensions
 						// condition fails, leaves the switch and is chained to the host below.
 						if (uMsg == (int) SubclassMessages.msgUpdateFormParam)
 						{
-							if (owner.Container != null) owner.ContainerForm.UpdateParam(lParam);
+							if (owner.ContainerForm != null) owner.ContainerForm.UpdateParam(lParam);
 						}
 						else
 						{
@@ -517,7 +517,7 @@ namespace ObroVik.Extensions
 																				Marshal.WriteIntPtr(lParam, (nint)NewWindowProcPointer);
 																				try
 																				{
-																					nint tmp = Marshal.AllocHGlobal(Marshal.SizeOf(4));
+																					nint tmp = Marshal.AllocHGlobal(IntPtr.Size);
 																					Marshal.WriteIntPtr(tmp, (nint)NewWindowProcPointer);
 																					nint Answer = WindowsAPI.SendMessage(hwnd, (int) SubclassMessages.msgSetNewProc, tmp, wParam);
 																					if (Answer != (nint) SubclassMessages.Reply)
@@ -566,15 +566,15 @@ namespace ObroVik.Extensions
 																				{
 																					if (uMsg == (int) SubclassMessages.msgDelProc)
 																					{
-																						int LatestParam = Marshal.ReadInt32(wParam);
+																						nint LatestParam = Marshal.ReadIntPtr(wParam);
 																						// A link is removed only by the procedure whose
 																						// OldWindowProc equals the pointer being deleted; it
 																						// then skips to the pointer given in lParam.
 																						// msgSetNewProc below relinks the same way.
-																						if ((int) OldWindowProc == LatestParam)
+																						if (OldWindowProc == LatestParam)
 																						{
-																							int TheShadow  = Marshal.ReadInt32(lParam);
-																							OldWindowProc = (nint)TheShadow;
+																							nint TheShadow  = Marshal.ReadIntPtr(lParam);
+																							OldWindowProc = TheShadow;
 																							return (int)SubclassMessages.Reply;
 																						}
 																					}
@@ -582,11 +582,11 @@ namespace ObroVik.Extensions
 																					{
 																						if (uMsg == (int) SubclassMessages.msgSetNewProc)
 																						{
-																							int TheShadow = Marshal.ReadInt32(wParam);
-																							if ((int)OldWindowProc == TheShadow)
+																							nint TheShadow = Marshal.ReadIntPtr(wParam);
+																							if (OldWindowProc == TheShadow)
 																							{
-																								int TheChild = Marshal.ReadInt32(lParam);
-																								OldWindowProc = (nint)TheChild;
+																								nint TheChild = Marshal.ReadIntPtr(lParam);
+																								OldWindowProc = TheChild;
 																								return (int)SubclassMessages.Reply;
 																							}
 																						}
