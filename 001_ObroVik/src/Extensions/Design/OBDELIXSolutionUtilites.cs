@@ -746,6 +746,10 @@ namespace ObroVik.Extensions.Design
 				{
 					object aReference = null;
 					aReference = referencesObj.GetType().InvokeMember("Find", System.Reflection.BindingFlags.InvokeMethod, (Binder)null, referencesObj, new object[] { ReferenceDisplayName });
+					if (aReference == null)
+					{
+						aReference = referencesObj.GetType().InvokeMember("Add", System.Reflection.BindingFlags.InvokeMethod, (Binder)null, referencesObj, new object[] { ReferenceFile });
+					}
 					if (aReference != null)
 					{
 						bool specificVers = Convert.ToBoolean(aReference.GetType().InvokeMember("SpecificVersion", System.Reflection.BindingFlags.GetProperty, (Binder)null, aReference, new object[] { }));
