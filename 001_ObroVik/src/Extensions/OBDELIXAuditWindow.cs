@@ -136,7 +136,7 @@ namespace ObroVik.Extensions
             if (path == fClassPath)
             {
                 // -16 is the window style index, and 0x10000000 is the visible style bit.
-                int winStyle = (int)(long)WindowsAPI.GetWindowLongCheckUnicode(fHandle, -16);
+                int winStyle = (int)(long)WindowsAPI.GetWindowLongCheckUnicode(handle, -16);
                 bool windowVisible = (winStyle & 0x10000000) > 0;
                 if (handle != Handle)
                 {
