@@ -2,6 +2,7 @@ namespace ObroVik.Extensions
 {
 	using System;
 	using System.Collections;
+	using System.Runtime.InteropServices;
 
 	/// <summary>
 	/// Tracks the parameters of the forms embedded in one owner's pane. The list index of each
@@ -141,6 +142,7 @@ namespace ObroVik.Extensions
 				{
 					tmpParamS[i].ItemType = param.ItemType;
 					tmpParamS[i].Layout = param.Layout;
+					ObdelixMarshal.SaveToExistsPtr(tmpParamS[i], new IntPtr(param.List.ToInt64() + (long)i * Marshal.SizeOf(typeof(ObdelixFormParam))));
 					break;
 				}  
 			}
