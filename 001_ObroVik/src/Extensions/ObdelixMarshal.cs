@@ -24,7 +24,7 @@ namespace ObroVik.Extensions
             {
                 ObdelixFormParam[] paramArray = new ObdelixFormParam[count];
                 int paramSize = Marshal.SizeOf(typeof(ObdelixFormParam));
-                int i_ptr = (int) ptrArray;
+                long i_ptr = ptrArray.ToInt64();
 
                 for (int i = 0; i < count; i++)
                 {
@@ -56,7 +56,7 @@ namespace ObroVik.Extensions
                 formParams.Clear();
 
                 int paramSize = Marshal.SizeOf(typeof(ObdelixFormParam));
-                int i_ptr = (int)ptrArray;
+                long i_ptr = ptrArray.ToInt64();
 
                 for (int i = 0; i < count; i++)
                 {
@@ -84,7 +84,7 @@ namespace ObroVik.Extensions
             IntPtr ptr;
 
             int paramSize = Marshal.SizeOf(typeof(ObdelixFormParam));
-            int i_ptr = (int)ptrArray;
+            long i_ptr = ptrArray.ToInt64();
 
             for (int i = 0; i < array.Length; i++)
             {
@@ -105,7 +105,7 @@ namespace ObroVik.Extensions
             IntPtr ptr;
 
             int paramSize = Marshal.SizeOf(typeof(ObdelixFormParam));
-            int i_ptr = (int)ptrArray;
+            long i_ptr = ptrArray.ToInt64();
 
             for (int i = 0; i < array.Count; i++)
             {
