@@ -18,6 +18,7 @@ namespace ObroVik.Extensions
 		private int OffsetY;
 
 		internal bool fResponse;
+		private int setPosSeq;
 
 		public ObdelixWMIEmulateWindow(IntPtr ControlHandle)
 		{
@@ -160,11 +161,12 @@ namespace ObroVik.Extensions
 				{
 					WindowsAPI.WINDOWPOS WP = ObdelixMarshal.PtrToWINDOWPOS(m.LParam);
 					ProcessWMISetPosClass WMI = new ProcessWMISetPosClass(fControlHandle, WP, OffsetX, OffsetY);
-					// The control is resized on a new thread per message, with copies of the
+					WMI.Owner = this;
+					WMI.Seq = Interlocked.Increment(ref setPosSeq);
+					// The control is resized on a pool thread, with copies of the
 					// handle, position and offsets, so this window procedure returns without
 					// waiting for the control to resize.
-					Thread t = new Thread(new ThreadStart(WMI.Work));
-					t.Start();
+					ThreadPool.QueueUserWorkItem(delegate { WMI.Work(); });
 				}
 				if (m.Msg == WindowsAPI.WM_ERASEBKGND)
 				{
@@ -190,6 +192,8 @@ namespace ObroVik.Extensions
 			private IntPtr fControlHandle = IntPtr.Zero;
 			private int OffsetX;
 			private int OffsetY;
+			internal ObdelixWMIEmulateWindow Owner;
+			internal int Seq;
 			public ProcessWMISetPosClass(IntPtr fControlHandle, WindowsAPI.WINDOWPOS WP, int OffsetX, int OffsetY)
 			{
 				this.fControlHandle = fControlHandle;
@@ -199,10 +203,15 @@ namespace ObroVik.Extensions
 			}
 			public void Work()
 			{
-				// SWP_NOMOVE | SWP_NOREDRAW | SWP_NOACTIVATE | SWP_FRAMECHANGED
-				WindowsAPI.SetWindowPosAndRestoreStyle(fControlHandle
-					, IntPtr.Zero, 0, 0, WP.cx - OffsetX, WP.cy - OffsetY
-					, 0x3A);
+				lock (lockObject)
+				{
+					if (Owner != null && Seq != Owner.setPosSeq)
+						return;
+					// SWP_NOMOVE | SWP_NOREDRAW | SWP_NOACTIVATE | SWP_FRAMECHANGED
+					WindowsAPI.SetWindowPosAndRestoreStyle(fControlHandle
+						, IntPtr.Zero, 0, 0, WP.cx - OffsetX, WP.cy - OffsetY
+						, 0x3A);
+				}
 			}
 		}
 	}
