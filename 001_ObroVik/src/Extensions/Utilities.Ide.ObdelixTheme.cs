@@ -509,7 +509,7 @@ namespace ObroVik.Extensions
                 for (int i = 0; i < width; i++)
                 {
                     tmpRect.Inflate(-i, -i);
-                    ControlPaint.DrawBorder(dc, rect, BorderColor, ButtonBorderStyle.Solid);
+                    ControlPaint.DrawBorder(dc, tmpRect, BorderColor, ButtonBorderStyle.Solid);
                 }
             }
             catch (Exception ex)
@@ -823,22 +823,34 @@ namespace ObroVik.Extensions
                 double koefB = (double)((double)(EndColor.B - BeginColor.B) / 255.0);
                 for (int i = Rect.Top; i <= Rect.Bottom; i++)
                 {
-                    int tmpR = BeginColor.R + (int)Math.Round((koefR * k * i));
+                    int tmpR = BeginColor.R + (int)Math.Round((koefR * k * (i - Rect.Top)));
                     if (tmpR > 255)
                     {
                         tmpR = 255;
                     }
+                    else if (tmpR < 0)
+                    {
+                        tmpR = 0;
+                    }
                     //
-                    int tmpG = BeginColor.G + (int)Math.Round((koefG * k * i));
+                    int tmpG = BeginColor.G + (int)Math.Round((koefG * k * (i - Rect.Top)));
                     if (tmpG > 255)
                     {
                         tmpG = 255;
                     }
+                    else if (tmpG < 0)
+                    {
+                        tmpG = 0;
+                    }
                     //
-                    int tmpB = BeginColor.B + (int)Math.Round((koefB * k * i));
+                    int tmpB = BeginColor.B + (int)Math.Round((koefB * k * (i - Rect.Top)));
                     if (tmpB > 255)
                     {
                         tmpB = 255;
+                    }
+                    else if (tmpB < 0)
+                    {
+                        tmpB = 0;
                     }
                     //
                     penAqua = new Pen(Color.FromArgb(tmpR, tmpG, tmpB));
