@@ -557,17 +557,17 @@ namespace ObroVik.OE
 		#endregion
 		#region methods
 		/// <summary>
-		/// Walks up through parent controls until an inspector toolbar or menubar owns the
-		/// collection. Explorer-bar roots and unknown owners give null. Throws if any collection on
+		/// Walks up through parent controls until a toolbar or menubar owns the
+		/// collection. Unknown owners give null. Throws if any collection on
 		/// the way is null.
 		/// </summary>
 		internal object GetRoot(ADXOECustomControlCollection collection)
 		{
-			if(collection.Owner is ADXOEInspectorToolbar)
+			if(collection.Owner is ADXOEInspectorToolbar || collection.Owner is ADXOEExplorerToolbar)
 			{
 				return collection.Owner;
 			}
-			if(collection.Owner is ADXOEInspectorMenubar)
+			if(collection.Owner is ADXOEInspectorMenubar || collection.Owner is ADXOEExplorerMenubar)
 			{
 				return collection.Owner;
 			}
