@@ -753,11 +753,13 @@ using ObroVik.Extensions;
 			try
 			{
 				// After RemoveAt the following element shifts into slot i, so i is stepped back to
-				// examine it. Only hidden instances are removed; visible ones stay cached.
+				// examine it. Visible instances are hidden first, then every instance is removed.
 				for (int i = 0; i < formInstances.Count; i++)
 				{
-					if ((formInstances[i] != null) && (!formInstances[i].Visible))
+					if (formInstances[i] != null)
 					{
+						if (formInstances[i].Visible)
+							formInstances[i].HideByFormsManager();
 						formInstances.RemoveAt(i);
 						i--;
 					}
