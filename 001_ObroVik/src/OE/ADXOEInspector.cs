@@ -93,14 +93,14 @@ namespace ObroVik.OE
 					if (((int) this.Type & (int) mainmenu.Type) == (int) this.Type)
 					{
 						// clone menubar
-						for (int j = 0; j < mainmenu.Controls.Count; j++)
+						for (int j = 0; j < mainmenu.Controls.Count && j < menubar.Controls.Count; j++)
 						{
 							if (mainmenu.Controls[j].Controls.Count > 0)
 							{
 								// Assumes the template menubar's top-level items line up one to
 								// one with the eight built-in items added by the first
-								// constructor. A template with more than eight top-level items
-								// indexes past the local menubar. Only the children are copied;
+								// constructor. Template items past the last built-in item are
+								// skipped. Only the children are copied;
 								// the top-level captions stay as built here.
 								BuildLocalMenuBar(mainmenu.Controls[j].Controls, menubar.Controls[j].Controls);
 							}
