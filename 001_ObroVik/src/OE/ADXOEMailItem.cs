@@ -1335,6 +1335,15 @@ namespace ObroVik.OE
 			splitted = str.Split(';');
 			for(int i = 0; i < splitted.Length; i++)
 			{
+				if (splitted[i].Trim().Length == 0)
+				{
+					continue;
+				}
+				if (splitted[i].LastIndexOf('<') < 0)
+				{
+					recipients.InternalAdd(splitted[i].Trim(), splitted[i].Trim(), type);
+					continue;
+				}
 				string address;
 				address = splitted[i].Substring(
 					splitted[i].LastIndexOf('<')+1, 
