@@ -114,7 +114,7 @@ namespace ObroVik.OE {
 				try 
 				{
 					//look for the server event sink in the list
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					// With no listeners the method returns at once, and the finally block still
 					// releases the lock.
@@ -186,7 +186,7 @@ namespace ObroVik.OE {
 				try 
 				{
 					//look for the server event sink in the list
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 >= count) return;
 					do 
@@ -320,7 +320,7 @@ namespace ObroVik.OE {
 				try 
 				{
 					//look for the server event sink in the list
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 >= count) return;
 					do 
@@ -386,7 +386,7 @@ namespace ObroVik.OE {
 				try 
 				{
 					//look for the server event sink in the list
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 >= count) return;
 					do 
