@@ -145,7 +145,7 @@ namespace ObroVik.OE {
                 {    
                     // The count is taken before any removal. In the check further down, nCount <=
                     // 1 therefore means the sink just removed was the last one.
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     // With an empty list the loop body never runs, and removing a handler that was
                     // never added leaves everything unchanged.
@@ -212,7 +212,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -264,7 +264,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -316,7 +316,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -368,7 +368,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -420,7 +420,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -472,7 +472,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -523,7 +523,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -575,7 +575,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -627,7 +627,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -678,7 +678,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -730,7 +730,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -782,7 +782,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
@@ -834,7 +834,7 @@ namespace ObroVik.OE {
             {
                 lock (this)
                 {    
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int i = 0;
                     if (i < nCount)
                     {
