@@ -122,7 +122,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					// An empty list makes remove a no-op. An unknown handler runs the loop to the
 					// end without change.
@@ -194,7 +194,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -256,7 +256,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -318,7 +318,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -380,7 +380,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -442,7 +442,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
