@@ -56,6 +56,7 @@ namespace Stubs
         static readonly MethodInfo XGetText = XplatUI.GetMethod("GetText", Internal);
         static readonly MethodInfo XIsVisible = XplatUI.GetMethod("IsVisible", Internal);
         static readonly MethodInfo XGetFocus = XplatUI.GetMethod("GetFocus", Internal);
+        static readonly MethodInfo XDestroyWindow = XplatUI.GetMethod("DestroyWindow", Internal);
         static readonly FieldInfo AllWindows = typeof(NativeWindow).GetField("window_collection", Internal);
         static readonly FieldInfo OwnVisible = typeof(Control).GetField("is_visible", BindingFlags.Instance | BindingFlags.NonPublic);
 
@@ -125,6 +126,7 @@ namespace Stubs
                 new Win32.P_P(h => Gdi32.GetDC(h)),
                 new Win32.I_PP((h, dc) => Gdi32.ReleaseDC(dc)),
                 new Win32.P_P(SetActiveWindow),
+                new Win32.I_P(h => DestroyWindow(h) ? 1 : 0),
             };
         }
 
@@ -178,6 +180,20 @@ namespace Stubs
         }
 
         static bool IsWindow(IntPtr h) => h != IntPtr.Zero && (hosts.ContainsKey(h) || NativeWindow.FromHandle(h) != null);
+
+        /// <summary>
+        /// Mono destroys a window that a NativeWindow of its own holds only once that NativeWindow
+        /// has let it go: its DestroyWindow takes every holder for a control's.
+        /// </summary>
+        static bool DestroyWindow(IntPtr h)
+        {
+            if (!IsWindow(h))
+                return false;
+            if (ControlOf(h) == null)
+                NativeWindow.FromHandle(h)?.ReleaseHandle();
+            XDestroyWindow.Invoke(null, new object[] { h });
+            return true;
+        }
 
         static string ClassName(IntPtr h)
         {

@@ -59,7 +59,8 @@ EXPORT void Win32Register(int index, void *fn)
 	X(30, void *, GetDC, (void *h), (h)) \
 	X(31, void *, GetWindowDC, (void *h), (h)) \
 	X(32, int, ReleaseDC, (void *h, void *dc), (h, dc)) \
-	X(33, void *, SetActiveWindow, (void *h), (h))
+	X(33, void *, SetActiveWindow, (void *h), (h)) \
+	X(34, int, DestroyWindow, (void *h), (h))
 
 #define KERNEL32(X) \
 	X(0, unsigned, GetCurrentThreadId, (void), ()) \

@@ -315,6 +315,9 @@ namespace ObroVik.Extensions
 		public static extern bool IsWindow(IntPtr hWnd);
 
 		[DllImport("user32.dll")]
+		public static extern bool DestroyWindow(IntPtr hWnd);
+
+		[DllImport("user32.dll")]
 		public static extern bool IsWindowVisible(IntPtr hWnd);
 
 		[DllImport("user32.dll")]

@@ -96,11 +96,10 @@ namespace ObroVik.OE
 			// lParam is marshalled as OBDELIXAuditWindowParam.
 			if (m.Msg == (int)SubclassMessages.msgObdelixCommand)
 			{
-				if ((int)m.WParam == 88)
+				if ((int)m.WParam == 88 && _formsManager != null)
 				{
 					OBDELIXAuditWindowParam auditParam = (OBDELIXAuditWindowParam)Marshal.PtrToStructure(m.LParam, typeof(OBDELIXAuditWindowParam));
-					// The window outlives Dispose, which drops the forms manager: then nobody is told.
-					_formsManager?.OnProcessWindow(auditParam.itemType, auditParam.HostHandle, auditParam.Handle, auditParam.Visible);
+					_formsManager.OnProcessWindow(auditParam.itemType, auditParam.HostHandle, auditParam.Handle, auditParam.Visible);
 				}
 			}
 		}
@@ -158,6 +157,7 @@ namespace ObroVik.OE
 			customMessages.Clear();
 			customMessages = null;
 			_formsManager = null;
+			WindowsAPI.DestroyWindow(Handle);
 		}
 	}
 	#endregion
