@@ -341,6 +341,10 @@ namespace ObroVik.OE
         global::System.Threading.Monitor.Enter(this);
         try
         {
+          if (this.m_aEventSinkHelpers == null)
+          {
+            return;
+          }
           int count = this.m_aEventSinkHelpers.Count;
           // The bound is read once, so the loop must stop right after RemoveAt; the break keeps it
           // from indexing past the shortened list.
@@ -360,7 +364,7 @@ namespace ObroVik.OE
                 global::System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
                 this.m_ConnectionPoint = null;
                 // After the last removal the list is null; a remove arriving before the next add
-                // throws a NullReferenceException on Count.
+                // finds no list and does nothing.
                 this.m_aEventSinkHelpers = null;
               }
               break;
@@ -402,6 +406,10 @@ namespace ObroVik.OE
         global::System.Threading.Monitor.Enter(this);
         try
         {
+          if (this.m_aEventSinkHelpers == null)
+          {
+            return;
+          }
           int count = this.m_aEventSinkHelpers.Count;
           for (int i = 0; i < count; i++)
           {
