@@ -121,7 +121,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					// With no helpers, removing does nothing. A handler that was never added also
 					// leaves the list untouched.
@@ -191,7 +191,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -253,7 +253,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -315,7 +315,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;

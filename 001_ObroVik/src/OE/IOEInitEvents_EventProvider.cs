@@ -117,7 +117,7 @@ namespace ObroVik.OE
                 System.Threading.Monitor.Enter( this );
                 try
                 {
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     for ( int i = 0; i < nCount; ++ i )
                     {
                         // Each sink carries a delegate for only one of the two events; the other
@@ -177,7 +177,7 @@ namespace ObroVik.OE
                 System.Threading.Monitor.Enter( this );
                 try
                 {
-                    int nCount = m_aEventSinkHelpers.Count;
+                    int nCount = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     for ( int i = 0; i < nCount; ++ i )
                     {
                         IOEInitEvents_SinkHelper sinkHelper = (IOEInitEvents_SinkHelper) m_aEventSinkHelpers[ i ];

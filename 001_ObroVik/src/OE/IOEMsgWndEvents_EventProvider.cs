@@ -95,9 +95,7 @@ namespace ObroVik.OE
             remove {
                 Monitor.Enter(this);
                 try {
-                    // If no handler was ever added, m_aEventSinkHelpers is still null here and
-                    // reading Count throws.
-                    int num1 = m_aEventSinkHelpers.Count;
+                    int num1 = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int num2 = 0;
                     if (0 >= num1) { return; }
                     do {
@@ -143,7 +141,7 @@ namespace ObroVik.OE
             remove {
                 Monitor.Enter(this);
                 try {
-                    int num1 = m_aEventSinkHelpers.Count;
+                    int num1 = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int num2 = 0;
                     if (0 >= num1) { return; }
                     do {
@@ -183,7 +181,7 @@ namespace ObroVik.OE
             remove {
                 Monitor.Enter(this);
                 try {
-                    int num1 = m_aEventSinkHelpers.Count;
+                    int num1 = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                     int num2 = 0;
                     if (0 >= num1) { return; }
                     do {

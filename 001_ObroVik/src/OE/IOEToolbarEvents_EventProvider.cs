@@ -77,9 +77,7 @@ namespace ObroVik.OE {
 			remove {
 				Monitor.Enter(this);
 				try {
-					// This throws when no handler was ever added, because the helper list is
-					// created only in Init.
-					int num1 = m_aEventSinkHelpers.Count;
+					int num1 = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					int num2 = 0;
 					if (0 >= num1) { return; }
 					do {
@@ -121,7 +119,7 @@ namespace ObroVik.OE {
 			remove {
 				Monitor.Enter(this);
 				try {
-					int num1 = m_aEventSinkHelpers.Count;
+					int num1 = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					int num2 = 0;
 					if (0 >= num1) { return; }
 					do {

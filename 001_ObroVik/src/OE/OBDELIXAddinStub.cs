@@ -94,7 +94,7 @@ namespace ObroVik.OE
 			{
 				lock (this)
 				{
-					int iLength = this.m_aEventSinkHelpers.Count;
+					int iLength = this.m_aEventSinkHelpers == null ? 0 : this.m_aEventSinkHelpers.Count;
 					for (int i = 0; i < iLength; i++)
 					{
 						IOEToolbarEvents_SinkHelper oSinkHelper = (IOEToolbarEvents_SinkHelper)this.m_aEventSinkHelpers[i];
@@ -139,7 +139,7 @@ namespace ObroVik.OE
 			{
 				lock (this)
 				{                   
-					int iLength = this.m_aEventSinkHelpers.Count;
+					int iLength = this.m_aEventSinkHelpers == null ? 0 : this.m_aEventSinkHelpers.Count;
 					for (int i = 0; i < iLength; i++)
 					{
 						IOEToolbarEvents_SinkHelper oSinkHelper = (IOEToolbarEvents_SinkHelper)this.m_aEventSinkHelpers[i];
