@@ -101,9 +101,11 @@ namespace Tests
                 TextWriter console = Console.Out;
                 var output = new StringWriter();
                 Console.SetOut(output);
+                IntPtr receiver = Component<ADXOEFormsManager>(run).ReceiverWindowHandle;
                 try
                 {
                     run.Stop();
+                    Assert.False(WindowsAPI.IsWindow(receiver));
                     run.Start();
                 }
                 finally
@@ -370,6 +372,8 @@ namespace Tests
                 Assert.Equal("clicked Mail info", run.Do("click \"Mail info\""));
                 Assert.Equal("clicked Current folder", run.Do("menu \"Current folder\""));
                 Assert.Equal(new object[] { button, item }, clicked);
+                Assert.Same(App(run).ActiveExplorer, button.ParentOEWindow);
+                Assert.Same(App(run).ActiveExplorer, item.ParentOEWindow);
 
                 button.Enabled = false;
                 item.Enabled = false;

@@ -212,7 +212,12 @@ namespace Tests
                 Assert.Equal(area, list.Height);
                 run.Do("select Drafts");
                 item.ApplyTo(AddinJobTests.App(run).ActiveExplorer);
-                Assert.True(item.FormInstances(0).Visible);
+                form = item.FormInstances(0);
+                Assert.True(form.Visible);
+                item.Enabled = false;
+                Assert.False(form.Visible);
+                Assert.Equal(0, item.FormInstanceCount);
+                Assert.Equal(area, list.Height);
                 Assert.Empty(run.Errors);
             }
         }
