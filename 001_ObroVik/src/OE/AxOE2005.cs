@@ -18,10 +18,10 @@ namespace ObroVik.OE {
 		IConnectionPoint m_ConnectionPoint;
 		IConnectionPointContainer m_ConnectionPointContainer;
 
-		public IOEButtonEvents_EventProvider(Object obj1)
+		public IOEButtonEvents_EventProvider(Object container)
 		{
-			// The cast fails at construction if obj1 does not expose connection points.
-			m_ConnectionPointContainer = (IConnectionPointContainer)obj1;
+			// The cast fails at construction if container does not expose connection points.
+			m_ConnectionPointContainer = (IConnectionPointContainer)container;
 		}
 
 		~IOEButtonEvents_EventProvider()
@@ -234,9 +234,9 @@ namespace ObroVik.OE {
 		IConnectionPoint m_ConnectionPoint;
 		IConnectionPointContainer m_ConnectionPointContainer;
 
-		public IOEMenuItemEvents_EventProvider(Object obj1)
+		public IOEMenuItemEvents_EventProvider(Object container)
 		{
-			m_ConnectionPointContainer = (IConnectionPointContainer)obj1;
+			m_ConnectionPointContainer = (IConnectionPointContainer)container;
 		}
 
 		~IOEMenuItemEvents_EventProvider()

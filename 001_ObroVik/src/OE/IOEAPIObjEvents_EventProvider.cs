@@ -32,8 +32,8 @@ namespace ObroVik.OE {
 		/// IConnectionPointContainer. Nothing is advised here, so building a provider costs no COM
 		/// calls beyond the cast.
 		/// </summary>
-		public IOEAPIObjEvents_EventProvider(object obj1) {
-			this.m_ConnectionPointContainer = (IConnectionPointContainer)(obj1);
+		public IOEAPIObjEvents_EventProvider(object container) {
+			this.m_ConnectionPointContainer = (IConnectionPointContainer)(container);
 		}
 
         /// <summary>

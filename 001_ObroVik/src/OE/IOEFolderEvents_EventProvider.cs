@@ -17,11 +17,11 @@ namespace ObroVik.OE
 		private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
 		private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 
-		public IOEFolderEvents_EventProvider(System.Object obj1)
+		public IOEFolderEvents_EventProvider(System.Object container)
 		{
 			// Only the container is kept here; the connection point is looked up on the first add.
 			// The cast throws if the object does not implement IConnectionPointContainer.
-			m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)obj1;
+			m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
         }
 
 		/// <summary>

@@ -17,11 +17,11 @@ namespace ObroVik.OE
 		private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
 		private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 
-		public IOEFolderManagerEvents_EventProvider(System.Object obj1)
+		public IOEFolderManagerEvents_EventProvider(System.Object container)
 		{
 			// Only the container is stored; the connection point is found on the first add. The
 			// cast throws if the object is not an IConnectionPointContainer.
-			m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)obj1;
+			m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
         }
 
 		~IOEFolderManagerEvents_EventProvider()

@@ -19,8 +19,8 @@ namespace ObroVik.OE
 		/// The argument must implement IConnectionPointContainer or the cast throws here. No
 		/// connection point is looked up until the first handler is added.
 		/// </summary>
-		public IOEMsgWndEvents_EventProvider(Object obj1) {
-            m_ConnectionPointContainer = (IConnectionPointContainer)obj1;
+		public IOEMsgWndEvents_EventProvider(Object container) {
+            m_ConnectionPointContainer = (IConnectionPointContainer)container;
 		}
 
         public void Dispose() {
@@ -32,16 +32,16 @@ namespace ObroVik.OE
                 try {
                     try {
                         if (m_ConnectionPoint != null) {
-                            int num1 = m_aEventSinkHelpers.Count;
-                            int num2 = 0;
-                            if (0 < num1) {
+                            int count = m_aEventSinkHelpers.Count;
+                            int index = 0;
+                            if (0 < count) {
                                 do {
-                                    IOEMsgWndEvents_SinkHelper helper1 = (IOEMsgWndEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                                    IOEMsgWndEvents_SinkHelper helper = (IOEMsgWndEvents_SinkHelper)m_aEventSinkHelpers[index];
                                     // Every helper still in the list is unadvised with its own
                                     // cookie. The list itself is left in place afterwards.
-                                    m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                                    num2++;
-                                } while (num2 < num1);
+                                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                    index++;
+                                } while (index < count);
                             }
                             Marshal.ReleaseComObject(m_ConnectionPoint);
                         }
@@ -60,15 +60,15 @@ namespace ObroVik.OE
         /// helper list. It runs lazily from the first add.
         /// </summary>
         private void Init() {
-            IConnectionPoint point1 = null;
+            IConnectionPoint point = null;
 
             //12baf15a-264c-464b-9d58-c83b3781dd4c
-            byte[] tmpArray0 = { 90, 241, 186, 18, 76, 38, 75, 70, 157, 88, 200, 59, 55, 129, 221, 76 };
+            byte[] iidBytes = { 90, 241, 186, 18, 76, 38, 75, 70, 157, 88, 200, 59, 55, 129, 221, 76 };
             // The comment above gives the GUID this byte array yields, with Guid's byte-array
             // field ordering.
-            Guid guid1 = new Guid(tmpArray0);
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref guid1, out point1);
-            this.m_ConnectionPoint = point1;
+            Guid iid = new Guid(iidBytes);
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref iid, out point);
+            this.m_ConnectionPoint = point;
             this.m_aEventSinkHelpers = new ArrayList();
         }
 
@@ -81,34 +81,34 @@ namespace ObroVik.OE
                     if (m_ConnectionPoint == null) {
                         this.Init();
                     }
-                    IOEMsgWndEvents_SinkHelper helper1 = new IOEMsgWndEvents_SinkHelper();
-                    Int32 num1 = 0;
+                    IOEMsgWndEvents_SinkHelper helper = new IOEMsgWndEvents_SinkHelper();
+                    Int32 cookie = 0;
                     // Advise is called before the delegate is assigned, so the client may hold the
                     // sink briefly while its handler is still null. The helper ignores calls in
                     // that state.
-                    m_ConnectionPoint.Advise(helper1, out num1);
-                    helper1.m_dwCookie = num1;
-                    helper1.m_OnCloseDelegate = value;
-                    m_aEventSinkHelpers.Add((Object)helper1);
+                    m_ConnectionPoint.Advise(helper, out cookie);
+                    helper.m_dwCookie = cookie;
+                    helper.m_OnCloseDelegate = value;
+                    m_aEventSinkHelpers.Add(helper);
                 } finally { Monitor.Exit(this); }
             }
             remove {
                 Monitor.Enter(this);
                 try {
-                    int num1 = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
-                    int num2 = 0;
-                    if (0 >= num1) { return; }
+                    int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
+                    int index = 0;
+                    if (0 >= count) { return; }
                     do {
-                        IOEMsgWndEvents_SinkHelper helper1 = (IOEMsgWndEvents_SinkHelper)m_aEventSinkHelpers[num2];
+                        IOEMsgWndEvents_SinkHelper helper = (IOEMsgWndEvents_SinkHelper)m_aEventSinkHelpers[index];
                         // Only the first helper whose delegate equals the value is removed, so a
                         // handler added twice needs two removes.
-                        if (helper1.m_OnCloseDelegate != null && helper1.m_OnCloseDelegate.Equals(value))
+                        if (helper.m_OnCloseDelegate != null && helper.m_OnCloseDelegate.Equals(value))
                         {
-                            m_aEventSinkHelpers.RemoveAt(num2);
-                            m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                            // num1 is the count before removal. When other helpers remain, the
+                            m_aEventSinkHelpers.RemoveAt(index);
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            // count is taken before removal. When other helpers remain, the
                             // connection point is kept.
-                            if (num1 > 1) { break; }
+                            if (count > 1) { break; }
                             // The last helper is gone, so the connection point is released and
                             // both fields return to their uninitialized state.
                             Marshal.ReleaseComObject(m_ConnectionPoint);
@@ -116,9 +116,9 @@ namespace ObroVik.OE
                             m_aEventSinkHelpers = null;
                             break;
                         }
-                        num2++;
+                        index++;
                     }
-                    while (num2 < num1);
+                    while (index < count);
                 } finally { Monitor.Exit(this); }
             }
         }
@@ -130,35 +130,35 @@ namespace ObroVik.OE
                     if (m_ConnectionPoint == null) {
                         this.Init();
                     }
-                    IOEMsgWndEvents_SinkHelper helper1 = new IOEMsgWndEvents_SinkHelper();
-                    Int32 num1 = 0;
-                    m_ConnectionPoint.Advise(helper1, out num1);
-                    helper1.m_dwCookie = num1;
-                    helper1.m_OnMenuItemClickedDelegate = value;
-                    m_aEventSinkHelpers.Add((Object)helper1);
+                    IOEMsgWndEvents_SinkHelper helper = new IOEMsgWndEvents_SinkHelper();
+                    Int32 cookie = 0;
+                    m_ConnectionPoint.Advise(helper, out cookie);
+                    helper.m_dwCookie = cookie;
+                    helper.m_OnMenuItemClickedDelegate = value;
+                    m_aEventSinkHelpers.Add(helper);
                 } finally { Monitor.Exit(this); }
             }
             remove {
                 Monitor.Enter(this);
                 try {
-                    int num1 = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
-                    int num2 = 0;
-                    if (0 >= num1) { return; }
+                    int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
+                    int index = 0;
+                    if (0 >= count) { return; }
                     do {
-                        IOEMsgWndEvents_SinkHelper helper1 = (IOEMsgWndEvents_SinkHelper)m_aEventSinkHelpers[num2];
-                        if (helper1.m_OnMenuItemClickedDelegate != null && helper1.m_OnMenuItemClickedDelegate.Equals(value))
+                        IOEMsgWndEvents_SinkHelper helper = (IOEMsgWndEvents_SinkHelper)m_aEventSinkHelpers[index];
+                        if (helper.m_OnMenuItemClickedDelegate != null && helper.m_OnMenuItemClickedDelegate.Equals(value))
                         {
-                            m_aEventSinkHelpers.RemoveAt(num2);
-                            m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                            if (num1 > 1) { break; }
+                            m_aEventSinkHelpers.RemoveAt(index);
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            if (count > 1) { break; }
                             Marshal.ReleaseComObject(m_ConnectionPoint);
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
                             break;
                         }
-                        num2++;
+                        index++;
                     }
-                    while (num2 < num1);
+                    while (index < count);
                 } finally { Monitor.Exit(this); }
             }
         }
@@ -170,35 +170,35 @@ namespace ObroVik.OE
                     if (m_ConnectionPoint == null) {
                         this.Init();
                     }
-                    IOEMsgWndEvents_SinkHelper helper1 = new IOEMsgWndEvents_SinkHelper();
-                    Int32 num1 = 0;
-                    m_ConnectionPoint.Advise(helper1, out num1);
-                    helper1.m_dwCookie = num1;
-                    helper1.m_OnToolbarButtonClickedDelegate = value;
-                    m_aEventSinkHelpers.Add((Object)helper1);
+                    IOEMsgWndEvents_SinkHelper helper = new IOEMsgWndEvents_SinkHelper();
+                    Int32 cookie = 0;
+                    m_ConnectionPoint.Advise(helper, out cookie);
+                    helper.m_dwCookie = cookie;
+                    helper.m_OnToolbarButtonClickedDelegate = value;
+                    m_aEventSinkHelpers.Add(helper);
                 } finally { Monitor.Exit(this); }
             }
             remove {
                 Monitor.Enter(this);
                 try {
-                    int num1 = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
-                    int num2 = 0;
-                    if (0 >= num1) { return; }
+                    int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
+                    int index = 0;
+                    if (0 >= count) { return; }
                     do {
-                        IOEMsgWndEvents_SinkHelper helper1 = (IOEMsgWndEvents_SinkHelper)m_aEventSinkHelpers[num2];
-                        if (helper1.m_OnToolbarButtonClickedDelegate != null && helper1.m_OnToolbarButtonClickedDelegate.Equals(value))
+                        IOEMsgWndEvents_SinkHelper helper = (IOEMsgWndEvents_SinkHelper)m_aEventSinkHelpers[index];
+                        if (helper.m_OnToolbarButtonClickedDelegate != null && helper.m_OnToolbarButtonClickedDelegate.Equals(value))
                         {
-                            m_aEventSinkHelpers.RemoveAt(num2);
-                            m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                            if (num1 > 1) { break; }
+                            m_aEventSinkHelpers.RemoveAt(index);
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            if (count > 1) { break; }
                             Marshal.ReleaseComObject(m_ConnectionPoint);
                             m_ConnectionPoint = null;
                             m_aEventSinkHelpers = null;
                             break;
                         }
-                        num2++;
+                        index++;
                     }
-                    while (num2 < num1);
+                    while (index < count);
                 } finally { Monitor.Exit(this); }
             }
         }

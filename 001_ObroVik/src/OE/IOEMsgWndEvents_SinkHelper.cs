@@ -27,21 +27,21 @@ namespace ObroVik.OE
         /// Callbacks for events this helper was not created for arrive with a null delegate and are
         /// dropped.
         /// </summary>
-        public void OnClose(Int32 num1) {
+        public void OnClose(Int32 isMainWindow) {
             if (m_OnCloseDelegate != null) {
-                this.m_OnCloseDelegate(num1);
+                this.m_OnCloseDelegate(isMainWindow);
             }
         }
 
-        public void OnMenuItemClicked(Int32 num1, Int32 num2) {
+        public void OnMenuItemClicked(Int32 menuIndex, Int32 menuItemId) {
             if (m_OnMenuItemClickedDelegate != null) {
-                this.m_OnMenuItemClickedDelegate(num1, num2);
+                this.m_OnMenuItemClickedDelegate(menuIndex, menuItemId);
             }
         }
 
-        public void OnToolbarButtonClicked(Int32 num1, Int32 num2) {
+        public void OnToolbarButtonClicked(Int32 toolbarId, Int32 buttonId) {
             if (m_OnToolbarButtonClickedDelegate != null) {
-                this.m_OnToolbarButtonClickedDelegate(num1, num2);
+                this.m_OnToolbarButtonClickedDelegate(toolbarId, buttonId);
             }
         }
     }

@@ -15,8 +15,8 @@ namespace ObroVik.OE {
         private IConnectionPoint m_ConnectionPoint = null;
 		private IConnectionPointContainer m_ConnectionPointContainer = null;
 
-		public IOEToolbarEvents_EventProvider(Object obj1) {
-            m_ConnectionPointContainer = (IConnectionPointContainer)obj1;
+		public IOEToolbarEvents_EventProvider(Object container) {
+            m_ConnectionPointContainer = (IConnectionPointContainer)container;
 		}
 
         /// <summary>
@@ -29,14 +29,14 @@ namespace ObroVik.OE {
                 Monitor.Enter(this);
                 try {
                     if (m_ConnectionPoint != null) {
-                        int num1 = m_aEventSinkHelpers.Count;
-                        int num2 = 0;
-                        if (0 < num1) {
+                        int count = m_aEventSinkHelpers.Count;
+                        int index = 0;
+                        if (0 < count) {
                             do {
-                                IOEToolbarEvents_SinkHelper helper1 = (IOEToolbarEvents_SinkHelper)m_aEventSinkHelpers[num2];
-                                m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                                num2++;
-                            } while (num2 < num1);
+                                IOEToolbarEvents_SinkHelper helper = (IOEToolbarEvents_SinkHelper)m_aEventSinkHelpers[index];
+                                m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                                index++;
+                            } while (index < count);
                         }
                         Marshal.ReleaseComObject(m_ConnectionPoint);
                     }
@@ -50,13 +50,13 @@ namespace ObroVik.OE {
 		/// the comment above is the toolbar event interface the array encodes.
 		/// </summary>
 		private void Init() {
-            IConnectionPoint point1 = null;
+            IConnectionPoint point = null;
 
             //716582f9-165a-4e7c-8e82-7d8431e8be44
-            byte[] tmpArray0 = { 249, 130, 101, 113, 90, 22, 124, 78, 142, 130, 125, 132, 49, 232, 190, 68 };
-            Guid guid1 = new Guid(tmpArray0);
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref guid1, out point1);
-            this.m_ConnectionPoint = point1;
+            byte[] iidBytes = { 249, 130, 101, 113, 90, 22, 124, 78, 142, 130, 125, 132, 49, 232, 190, 68 };
+            Guid iid = new Guid(iidBytes);
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref iid, out point);
+            this.m_ConnectionPoint = point;
             this.m_aEventSinkHelpers = new ArrayList();
 		}
         public event IOEToolbarEvents_OnButtonClickedEventHandler OnButtonClicked {
@@ -66,37 +66,37 @@ namespace ObroVik.OE {
 					if (m_ConnectionPoint == null) {
 						this.Init();
 					}
-                    IOEToolbarEvents_SinkHelper helper1 = new IOEToolbarEvents_SinkHelper();
-					Int32 num1 = 0;
-					m_ConnectionPoint.Advise(helper1, out num1);
-					helper1.m_dwCookie = num1;
-                    helper1.m_OnButtonClickedDelegate = value;
-                    m_aEventSinkHelpers.Add((Object)helper1);
+                    IOEToolbarEvents_SinkHelper helper = new IOEToolbarEvents_SinkHelper();
+					Int32 cookie = 0;
+					m_ConnectionPoint.Advise(helper, out cookie);
+					helper.m_dwCookie = cookie;
+                    helper.m_OnButtonClickedDelegate = value;
+                    m_aEventSinkHelpers.Add(helper);
 				} finally { Monitor.Exit(this); }
 			}
 			remove {
 				Monitor.Enter(this);
 				try {
-					int num1 = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 >= num1) { return; }
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 >= count) { return; }
 					do {
-                        IOEToolbarEvents_SinkHelper helper1 = (IOEToolbarEvents_SinkHelper)m_aEventSinkHelpers[num2];
-						if (helper1.m_OnButtonClickedDelegate != null && helper1.m_OnButtonClickedDelegate.Equals(value))
+                        IOEToolbarEvents_SinkHelper helper = (IOEToolbarEvents_SinkHelper)m_aEventSinkHelpers[index];
+						if (helper.m_OnButtonClickedDelegate != null && helper.m_OnButtonClickedDelegate.Equals(value))
 						{
-							m_aEventSinkHelpers.RemoveAt(num2);
-							m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                            // num1 counts the helpers before removal, so 1 means the list is now
+							m_aEventSinkHelpers.RemoveAt(index);
+							m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            // count is taken before removal, so 1 means the list is now
                             // empty and the connection point can go.
-                            if (num1 > 1) { break; }
+                            if (count > 1) { break; }
 							Marshal.ReleaseComObject(m_ConnectionPoint);
 							m_ConnectionPoint = null;
 							m_aEventSinkHelpers = null;
                             break;
 						}
-						num2++;
+						index++;
 					}
-					while (num2 < num1);
+					while (index < count);
 				} finally { Monitor.Exit(this); }
 			}
 		}
@@ -108,35 +108,35 @@ namespace ObroVik.OE {
 					if (m_ConnectionPoint == null) {
 						this.Init();
 					}
-                    IOEToolbarEvents_SinkHelper helper1 = new IOEToolbarEvents_SinkHelper();
-					Int32 num1 = 0;
-					m_ConnectionPoint.Advise(helper1, out num1);
-					helper1.m_dwCookie = num1;
-                    helper1.m_OnButtonMsgWndClickedDelegate = value;
-					m_aEventSinkHelpers.Add((Object)helper1);
+                    IOEToolbarEvents_SinkHelper helper = new IOEToolbarEvents_SinkHelper();
+					Int32 cookie = 0;
+					m_ConnectionPoint.Advise(helper, out cookie);
+					helper.m_dwCookie = cookie;
+                    helper.m_OnButtonMsgWndClickedDelegate = value;
+					m_aEventSinkHelpers.Add(helper);
 				} finally { Monitor.Exit(this); }
 			}
 			remove {
 				Monitor.Enter(this);
 				try {
-					int num1 = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 >= num1) { return; }
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 >= count) { return; }
 					do {
-                        IOEToolbarEvents_SinkHelper helper1 = (IOEToolbarEvents_SinkHelper)m_aEventSinkHelpers[num2];
-						if (helper1.m_OnButtonMsgWndClickedDelegate != null && helper1.m_OnButtonMsgWndClickedDelegate.Equals(value))
+                        IOEToolbarEvents_SinkHelper helper = (IOEToolbarEvents_SinkHelper)m_aEventSinkHelpers[index];
+						if (helper.m_OnButtonMsgWndClickedDelegate != null && helper.m_OnButtonMsgWndClickedDelegate.Equals(value))
 						{
-							m_aEventSinkHelpers.RemoveAt(num2);
-							m_ConnectionPoint.Unadvise(helper1.m_dwCookie);
-                            if (num1 > 1) { break; }
+							m_aEventSinkHelpers.RemoveAt(index);
+							m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                            if (count > 1) { break; }
 							Marshal.ReleaseComObject(m_ConnectionPoint);
 							m_ConnectionPoint = null;
 							m_aEventSinkHelpers = null;
                             break;
 						}
-						num2++;
+						index++;
 					}
-					while (num2 < num1);
+					while (index < count);
 				} finally { Monitor.Exit(this); }
 			}
 		}

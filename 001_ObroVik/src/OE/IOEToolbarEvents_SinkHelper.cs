@@ -23,18 +23,18 @@ namespace ObroVik.OE
 		/// <summary>
 		/// A null delegate means this sink belongs to the other event, so the call is ignored.
 		/// </summary>
-		public void OnButtonClicked(Int32 num1)
+		public void OnButtonClicked(Int32 buttonId)
 		{
 			if (m_OnButtonClickedDelegate != null)
 			{
-				this.m_OnButtonClickedDelegate(num1);
+				this.m_OnButtonClickedDelegate(buttonId);
 			}
 		}
-		public void OnButtonMsgWndClicked(Int32 num1, Int32 num2)
+		public void OnButtonMsgWndClicked(Int32 buttonId, Int32 msgWndId)
 		{
 			if (m_OnButtonMsgWndClickedDelegate != null)
 			{
-				this.m_OnButtonMsgWndClickedDelegate(num1, num2);
+				this.m_OnButtonMsgWndClickedDelegate(buttonId, msgWndId);
 			}
 		}
 	}

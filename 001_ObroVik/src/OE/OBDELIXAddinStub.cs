@@ -21,9 +21,9 @@ namespace ObroVik.OE
 		private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 		#endregion Members
 
-		public IOEToolbarEvents_EventProvider(object obj1)
+		public IOEToolbarEvents_EventProvider(object container)
 		{
-			this.m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)obj1;
+			this.m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
 		}
 
 		~IOEToolbarEvents_EventProvider() 
