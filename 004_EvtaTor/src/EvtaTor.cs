@@ -30,10 +30,10 @@ namespace EvtaTor
 		}
 
 		/// <summary />
-		public void OnMsgWndClick(int a)
+		public void OnMsgWndClick(int msgWndId)
 		{
 			if (m_OnMsgWndClickDelegate != null)
-				m_OnMsgWndClickDelegate.Invoke(a);
+				m_OnMsgWndClickDelegate.Invoke(msgWndId);
 			return ;
 		}
 
@@ -49,7 +49,7 @@ namespace EvtaTor
 
 	internal sealed partial class IMenuItemEvents_EventProvider : IMenuItemEvents_Event, IDisposable
 	{
-		public void add_OnClick(IMenuItemEvents_OnClickEventHandler a)
+		public void add_OnClick(IMenuItemEvents_OnClickEventHandler handler)
 		{
 			// Holding this lock keeps Init, the sink list and the connection point consistent
 			// while other threads add or remove handlers.
@@ -61,23 +61,23 @@ namespace EvtaTor
 					Init();
 				// Each handler gets its own sink and its own Advise cookie, so adding the same
 				// handler twice yields two sinks and two callbacks per click.
-				IMenuItemEvents_SinkHelper b = new IMenuItemEvents_SinkHelper();
-				int c = 0;
+				IMenuItemEvents_SinkHelper helper = new IMenuItemEvents_SinkHelper();
+				int cookie = 0;
 				// If Advise throws, the sink is never added to the list, so remove cannot later
 				// Unadvise a cookie that was never issued.
-				m_ConnectionPoint.Advise(b, out c);
-				b.m_dwCookie = c;
+				m_ConnectionPoint.Advise(helper, out cookie);
+				helper.m_dwCookie = cookie;
 				// The delegate is set after Advise; a callback arriving in between finds it null
 				// and does nothing.
-				b.m_OnClickDelegate = (IMenuItemEvents_OnClickEventHandler)System.Delegate.Combine(b.m_OnClickDelegate, a);
-				m_aEventSinkHelpers.Add(b);
+				helper.m_OnClickDelegate = (IMenuItemEvents_OnClickEventHandler)System.Delegate.Combine(helper.m_OnClickDelegate, handler);
+				m_aEventSinkHelpers.Add(helper);
 			} finally {
 				System.Threading.Monitor.Exit(this);
 			}
 			return ;
 		}
 
-		public void remove_OnClick(IMenuItemEvents_OnClickEventHandler a)
+		public void remove_OnClick(IMenuItemEvents_OnClickEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try {
@@ -86,18 +86,18 @@ namespace EvtaTor
 				if (m_aEventSinkHelpers != null) {
 					// This count is taken before RemoveAt; 1 means the sink being removed was the
 					// last one.
-					int b = m_aEventSinkHelpers.Count;
-					int c = 0;
-					if (c < b) {
+					int count = m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (index < count) {
 						do {
-							IMenuItemEvents_SinkHelper d = (IMenuItemEvents_SinkHelper)m_aEventSinkHelpers[c];
+							IMenuItemEvents_SinkHelper helper = (IMenuItemEvents_SinkHelper)m_aEventSinkHelpers[index];
 							// Only the first sink whose delegate equals the handler is removed, so
 							// a handler added twice needs two removes. An unknown handler changes
 							// nothing.
-							if (d.m_OnClickDelegate != null && d.m_OnClickDelegate.Equals(a)) {
-								m_aEventSinkHelpers.RemoveAt(c);
-								m_ConnectionPoint.Unadvise(d.m_dwCookie);
-								if (b <= 1) {
+							if (helper.m_OnClickDelegate != null && helper.m_OnClickDelegate.Equals(handler)) {
+								m_aEventSinkHelpers.RemoveAt(index);
+								m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+								if (count <= 1) {
 									// With no sinks left, the connection point is released and
 									// both fields are cleared, so the next add starts over through
 									// Init.
@@ -107,8 +107,8 @@ namespace EvtaTor
 								}
 								break;
 							}
-							c++;
-						} while (c < b);
+							index++;
+						} while (index < count);
 					}
 				}
 			} finally {
@@ -120,18 +120,18 @@ namespace EvtaTor
 		/// <summary>
 		/// The same per-handler sink and cookie scheme as add_OnClick, for message-window clicks.
 		/// </summary>
-		public void add_OnMsgWndClick(IMenuItemEvents_OnMsgWndClickEventHandler a)
+		public void add_OnMsgWndClick(IMenuItemEvents_OnMsgWndClickEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try {
 				if (m_ConnectionPoint == null) 
 					Init();
-				IMenuItemEvents_SinkHelper b = new IMenuItemEvents_SinkHelper();
-				int c = 0;
-				m_ConnectionPoint.Advise(b, out c);
-				b.m_dwCookie = c;
-				b.m_OnMsgWndClickDelegate = (IMenuItemEvents_OnMsgWndClickEventHandler)System.Delegate.Combine(b.m_OnMsgWndClickDelegate, a);
-				m_aEventSinkHelpers.Add(b);
+				IMenuItemEvents_SinkHelper helper = new IMenuItemEvents_SinkHelper();
+				int cookie = 0;
+				m_ConnectionPoint.Advise(helper, out cookie);
+				helper.m_dwCookie = cookie;
+				helper.m_OnMsgWndClickDelegate = (IMenuItemEvents_OnMsgWndClickEventHandler)System.Delegate.Combine(helper.m_OnMsgWndClickDelegate, handler);
+				m_aEventSinkHelpers.Add(helper);
 			} finally {
 				System.Threading.Monitor.Exit(this);
 			}
@@ -141,28 +141,28 @@ namespace EvtaTor
 		/// <summary>
 		/// The same matching and teardown rules as remove_OnClick apply here.
 		/// </summary>
-		public void remove_OnMsgWndClick(IMenuItemEvents_OnMsgWndClickEventHandler a)
+		public void remove_OnMsgWndClick(IMenuItemEvents_OnMsgWndClickEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try {
 				if (m_aEventSinkHelpers != null) {
-					int b = m_aEventSinkHelpers.Count;
-					int c = 0;
-					if (c < b) {
+					int count = m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (index < count) {
 						do {
-							IMenuItemEvents_SinkHelper d = (IMenuItemEvents_SinkHelper)m_aEventSinkHelpers[c];
-							if (d.m_OnMsgWndClickDelegate != null && d.m_OnMsgWndClickDelegate.Equals(a)) {
-								m_aEventSinkHelpers.RemoveAt(c);
-								m_ConnectionPoint.Unadvise(d.m_dwCookie);
-								if (b <= 1) {
+							IMenuItemEvents_SinkHelper helper = (IMenuItemEvents_SinkHelper)m_aEventSinkHelpers[index];
+							if (helper.m_OnMsgWndClickDelegate != null && helper.m_OnMsgWndClickDelegate.Equals(handler)) {
+								m_aEventSinkHelpers.RemoveAt(index);
+								m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+								if (count <= 1) {
 									Marshal.ReleaseComObject(m_ConnectionPoint);
 									m_ConnectionPoint = null;
 									m_aEventSinkHelpers = null;
 								}
 								break;
 							}
-							c++;
-						} while (c < b);
+							index++;
+						} while (index < count);
 					}
 				}
 			} finally {
@@ -171,11 +171,11 @@ namespace EvtaTor
 			return ;
 		}
 
-		public IMenuItemEvents_EventProvider(object a)
+		public IMenuItemEvents_EventProvider(object container)
 		{
 			// This cast throws InvalidCastException if the object has no
 			// IConnectionPointContainer. Nothing is advised until a handler is added.
-			m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)a;
+			m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
 			return ;
 		}
 
@@ -188,13 +188,13 @@ namespace EvtaTor
 
 		private void Init()
 		{
-			System.Runtime.InteropServices.ComTypes.IConnectionPoint a = null;
+			System.Runtime.InteropServices.ComTypes.IConnectionPoint point = null;
 			// These 16 bytes form the interface ID passed to FindConnectionPoint. It must name the
 			// event interface the sinks implement, or Advise on the returned point would not reach
 			// them.
-			Guid b = new Guid(new byte[] { 87, 241, 186, 34, 76, 38, 75, 70, 157, 88, 200, 59, 55, 129, 221, 77 });
-			m_ConnectionPointContainer.FindConnectionPoint(ref b, out a);
-			m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)a;
+			Guid iid = new Guid(new byte[] { 87, 241, 186, 34, 76, 38, 75, 70, 157, 88, 200, 59, 55, 129, 221, 77 });
+			m_ConnectionPointContainer.FindConnectionPoint(ref iid, out point);
+			m_ConnectionPoint = point;
 			m_aEventSinkHelpers = new System.Collections.ArrayList();
 			return ;
 		}
@@ -255,28 +255,28 @@ namespace EvtaTor
 		public int m_dwCookie;
 
 		/// <summary />
-		public void OnToolbarButtonClicked(int a, int b)
+		public void OnToolbarButtonClicked(int toolbarId, int buttonId)
 		{
 			// Every sink is called for every event, but only the delegate set when the sink was
 			// created is non-null, so the other handlers here are skipped.
 			if (m_OnToolbarButtonClickedDelegate != null)
-				m_OnToolbarButtonClickedDelegate.Invoke(a, b);
+				m_OnToolbarButtonClickedDelegate.Invoke(toolbarId, buttonId);
 			return ;
 		}
 
 		/// <summary />
-		public void OnMenuItemClicked(int a, int b)
+		public void OnMenuItemClicked(int menuIndex, int menuItemId)
 		{
 			if (m_OnMenuItemClickedDelegate != null)
-				m_OnMenuItemClickedDelegate.Invoke(a, b);
+				m_OnMenuItemClickedDelegate.Invoke(menuIndex, menuItemId);
 			return ;
 		}
 
 		/// <summary />
-		public void OnFolderSelectionChanged(int a)
+		public void OnFolderSelectionChanged(int folderId)
 		{
 			if (m_OnFolderSelectionChangedDelegate != null)
-				m_OnFolderSelectionChangedDelegate.Invoke(a);
+				m_OnFolderSelectionChangedDelegate.Invoke(folderId);
 			return ;
 		}
 
@@ -289,10 +289,10 @@ namespace EvtaTor
 		}
 
 		/// <summary />
-		public void OnCurrentMessageChanged(int a)
+		public void OnCurrentMessageChanged(int msgId)
 		{
 			if (m_OnCurrentMessageChangedDelegate != null)
-				m_OnCurrentMessageChangedDelegate.Invoke(a);
+				m_OnCurrentMessageChangedDelegate.Invoke(msgId);
 			return ;
 		}
 
@@ -313,58 +313,58 @@ namespace EvtaTor
 		}
 
 		/// <summary />
-		public void OnNewMessageInOutbox(int a)
+		public void OnNewMessageInOutbox(int msgId)
 		{
 			if (m_OnNewMessageInOutboxDelegate != null)
-				m_OnNewMessageInOutboxDelegate.Invoke(a);
+				m_OnNewMessageInOutboxDelegate.Invoke(msgId);
 			return ;
 		}
 
 		/// <summary />
-		public void OnToolbarButtonMsgWndClicked(int a, int b, int c)
+		public void OnToolbarButtonMsgWndClicked(int toolbarId, int buttonId, int msgWndId)
 		{
 			if (m_OnToolbarButtonMsgWndClickedDelegate != null)
-				m_OnToolbarButtonMsgWndClickedDelegate.Invoke(a, b, c);
+				m_OnToolbarButtonMsgWndClickedDelegate.Invoke(toolbarId, buttonId, msgWndId);
 			return ;
 		}
 
 		/// <summary />
-		public void OnSendButtonMsgWndClicked(int a)
+		public void OnSendButtonMsgWndClicked(int msgWndId)
 		{
 			if (m_OnSendButtonMsgWndClickedDelegate != null)
-				m_OnSendButtonMsgWndClickedDelegate.Invoke(a);
+				m_OnSendButtonMsgWndClickedDelegate.Invoke(msgWndId);
 			return ;
 		}
 
 		/// <summary />
-		public void OnNewMsgWnd(int a)
+		public void OnNewMsgWnd(int msgWndId)
 		{
 			if (m_OnNewMsgWndDelegate != null)
-				m_OnNewMsgWndDelegate.Invoke(a);
+				m_OnNewMsgWndDelegate.Invoke(msgWndId);
 			return ;
 		}
 
 		/// <summary />
-		public void OnMsgWndClosed(int a, int b)
+		public void OnMsgWndClosed(int msgWndId, int isMainWindow)
 		{
 			if (m_OnMsgWndClosedDelegate != null)
-				m_OnMsgWndClosedDelegate.Invoke(a, b);
+				m_OnMsgWndClosedDelegate.Invoke(msgWndId, isMainWindow);
 			return ;
 		}
 
 		/// <summary />
-		public void OnDatabaseChange(tagDATABASE_TRANSACTION a, int b, int c, int d)
+		public void OnDatabaseChange(tagDATABASE_TRANSACTION dt, int folderId, int objId, int newParentId)
 		{
 			if (m_OnDatabaseChangeDelegate != null)
-				m_OnDatabaseChangeDelegate.Invoke(a, b, c, d);
+				m_OnDatabaseChangeDelegate.Invoke(dt, folderId, objId, newParentId);
 			return ;
 		}
 
 		/// <summary />
-		public void OnMsgWndMenuItemClicked(int a, int b, int c)
+		public void OnMsgWndMenuItemClicked(int menuIndex, int menuItemId, int msgWndId)
 		{
 			if (m_OnMsgWndMenuItemClickedDelegate != null)
-				m_OnMsgWndMenuItemClickedDelegate.Invoke(a, b, c);
+				m_OnMsgWndMenuItemClickedDelegate.Invoke(menuIndex, menuItemId, msgWndId);
 			return ;
 		}
 
