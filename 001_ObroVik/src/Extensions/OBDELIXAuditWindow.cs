@@ -135,9 +135,8 @@ namespace ObroVik.Extensions
             string path = Utils.GetWindowPath(fHostHandle, handle);
             if (path == fClassPath)
             {
-                // -16 is the window style index, and 0x10000000 is the visible style bit.
-                int winStyle = (int)(long)WindowsAPI.GetWindowLongCheckUnicode(handle, -16);
-                bool windowVisible = (winStyle & 0x10000000) > 0;
+                int winStyle = (int)(long)WindowsAPI.GetWindowLongCheckUnicode(handle, WindowsAPI.GWL_STYLE);
+                bool windowVisible = (winStyle & (int)WindowStyleFlags.WS_VISIBLE) > 0;
                 if (handle != Handle)
                 {
                     // A new window for the same path first marks the old one hidden, so the
@@ -170,7 +169,7 @@ namespace ObroVik.Extensions
                 System.Runtime.InteropServices.Marshal.StructureToPtr(awp, lpData, false);
                 Utils.SendMessageFindWindows(ObroVik.Extensions.WindowsAPI.GetDesktopWindow(), System.IntPtr.Zero,
                     Utils.OBDELIXOeReceiverWindowCaption, "",
-                    (int)ObroVik.Extensions.SubclassMessages.msgObdelixCommand, (System.IntPtr)88, lpData, false);
+                    (int)ObroVik.Extensions.SubclassMessages.msgObdelixCommand, (System.IntPtr)ObdelixCommand.obdelixAuditWindowParam, lpData, false);
             }
             finally
             {
@@ -203,10 +202,10 @@ namespace ObroVik.Extensions
                             fOwner = new OBDELIXAuditWindow(fHostHandle, ObdelixItem, String.Empty);
                         }
                         fOwner.Handle = parentHandle;
-                        int winStyle = (int)(long)WindowsAPI.GetWindowLongCheckUnicode(parentHandle, -16);
+                        int winStyle = (int)(long)WindowsAPI.GetWindowLongCheckUnicode(parentHandle, WindowsAPI.GWL_STYLE);
                         // The owner's visibility is seeded from the parent's current style so
                         // Visible is correct before any show message arrives.
-                        fOwner.fVisible = (winStyle & 0x10000000) > 0;
+                        fOwner.fVisible = (winStyle & (int)WindowStyleFlags.WS_VISIBLE) > 0;
                     }
                 }
             }

@@ -16,7 +16,7 @@ namespace ObroVik.Extensions
         internal void DoFocused(IntPtr handleFocused, Boolean flagFocused)
         {
             WindowsAPI.SendMessage(handleFocused,
-                (int)SubclassMessages.msgObdelixCommand, (IntPtr)111, (IntPtr)Convert.ToInt32(flagFocused));
+                (int)SubclassMessages.msgObdelixCommand, (IntPtr)ObdelixCommand.obdelixFormFocused, (IntPtr)Convert.ToInt32(flagFocused));
         }
 
         internal IntPtr ActiveFormHandle

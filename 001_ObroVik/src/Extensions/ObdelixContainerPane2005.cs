@@ -150,7 +150,7 @@ namespace ObroVik.Extensions
 		}
 
 		/// <summary>
-		/// True if any listed form answers the query with 77. With an empty list, the owner's own
+		/// True if any listed form answers the query with Reply. With an empty list, the owner's own
 		/// layout decides instead.
 		/// </summary>
 		internal bool ExistClientLayout()
@@ -160,7 +160,7 @@ namespace ObroVik.Extensions
 			for (int i = 0; i < ListForm.Count; i++)
 			{
 				param = (ObdelixFormParam)ListForm[i];				
-				if ((int)WindowsAPI.SendMessage(param.FormHandle, (int)SubclassMessages.msgExistServiceForm, IntPtr.Zero, IntPtr.Zero) == 77)
+				if ((int)WindowsAPI.SendMessage(param.FormHandle, (int)SubclassMessages.msgExistServiceForm, IntPtr.Zero, IntPtr.Zero) == SubclassMessages.Reply)
 				{
 					ret = true;
 					break;
@@ -192,7 +192,7 @@ namespace ObroVik.Extensions
 			if (hwnds.Count > 0)
 			{
 				foreach (IntPtr hwnd in hwnds)
-					WindowsAPI.SendMessage(hwnd, (int)SubclassMessages.msgObdelixCommand, (IntPtr)133, IntPtr.Zero);
+					WindowsAPI.SendMessage(hwnd, (int)SubclassMessages.msgObdelixCommand, (IntPtr)ObdelixCommand.obdelixHideForm, IntPtr.Zero);
 			}
 			Owner.HideByManager();
 			hwnds = null;

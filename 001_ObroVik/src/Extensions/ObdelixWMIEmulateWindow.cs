@@ -56,10 +56,9 @@ namespace ObroVik.Extensions
 					MainPos.cx = fRect.Right - fRect.Left;
 					MainPos.cy = fRect.Bottom - fRect.Top;
 
-					// SWP_NOZORDER | SWP_NOACTIVATE
 					WindowsAPI.SetWindowPosAndRestoreStyle(this.Handle
 						, IntPtr.Zero, MainPos.x, MainPos.y, MainPos.cx, MainPos.cy
-						, 0x14);
+						, WindowsAPI.SWP_NOZORDER | WindowsAPI.SWP_NOACTIVATE);
 
 					// Read the original parent before reparenting the control below, so Dispose
 					// can give the control back to it.
@@ -97,10 +96,9 @@ namespace ObroVik.Extensions
 			lock (lockObject)
 			{
 				WindowsAPI.WINDOWPOS WP = (WindowsAPI.WINDOWPOS)data;
-				// SWP_NOMOVE | SWP_NOREDRAW | SWP_NOACTIVATE | SWP_FRAMECHANGED
 				WindowsAPI.SetWindowPosAndRestoreStyle(fControlHandle
 					, IntPtr.Zero, 0, 0, WP.cx - OffsetX, WP.cy - OffsetY
-					, 0x3A);
+					, WindowsAPI.SWP_NOMOVE | WindowsAPI.SWP_NOREDRAW | WindowsAPI.SWP_NOACTIVATE | WindowsAPI.SWP_FRAMECHANGED);
 			}
 		}
 
@@ -207,10 +205,9 @@ namespace ObroVik.Extensions
 				{
 					if (Owner != null && Seq != Owner.setPosSeq)
 						return;
-					// SWP_NOMOVE | SWP_NOREDRAW | SWP_NOACTIVATE | SWP_FRAMECHANGED
 					WindowsAPI.SetWindowPosAndRestoreStyle(fControlHandle
 						, IntPtr.Zero, 0, 0, WP.cx - OffsetX, WP.cy - OffsetY
-						, 0x3A);
+						, WindowsAPI.SWP_NOMOVE | WindowsAPI.SWP_NOREDRAW | WindowsAPI.SWP_NOACTIVATE | WindowsAPI.SWP_FRAMECHANGED);
 				}
 			}
 		}

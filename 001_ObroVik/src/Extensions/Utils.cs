@@ -94,7 +94,7 @@ namespace ObroVik.Extensions
             IntPtr Temp = Marshal.AllocHGlobal(Marshal.SizeOf(Messages));
             Marshal.StructureToPtr(Messages, Temp, false);
             if (WindowsAPI.IsWindow(handle))
-                WindowsAPI.PostMessage(handle, (int)SubclassMessages.msgObdelixCommand, (IntPtr)122, Temp);
+                WindowsAPI.PostMessage(handle, (int)SubclassMessages.msgObdelixCommand, (IntPtr)ObdelixCommand.obdelixPostMessageCmd, Temp);
             else
                 Marshal.FreeHGlobal(Temp);
         }

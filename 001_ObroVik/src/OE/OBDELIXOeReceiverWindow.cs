@@ -92,11 +92,11 @@ namespace ObroVik.OE
 			{
 				base.WndProc(ref m);
 			}
-			// Runs after dispatch whether or not a handler claimed the message. With wParam 88,
-			// lParam is marshalled as OBDELIXAuditWindowParam.
+			// Runs after dispatch whether or not a handler claimed the message. With wParam
+			// obdelixAuditWindowParam, lParam is marshalled as OBDELIXAuditWindowParam.
 			if (m.Msg == (int)SubclassMessages.msgObdelixCommand)
 			{
-				if ((int)m.WParam == 88 && _formsManager != null)
+				if ((int)m.WParam == (int)ObdelixCommand.obdelixAuditWindowParam && _formsManager != null)
 				{
 					OBDELIXAuditWindowParam auditParam = (OBDELIXAuditWindowParam)Marshal.PtrToStructure(m.LParam, typeof(OBDELIXAuditWindowParam));
 					_formsManager.OnProcessWindow(auditParam.itemType, auditParam.HostHandle, auditParam.Handle, auditParam.Visible);
