@@ -97,14 +97,14 @@ namespace ObroVik.Extensions
 							if (this.Parent.HookAlreadyExists) break;
 
 							// WM_SHOWWINDOW's wParam is 1 when the window is being shown.
-							Boolean flag = (int)msg.wParam == 1 ? true : false; 
+							Boolean flag = (int)msg.wParam == 1; 
 							this.Parent.AuditWindowList.UpdateVisible(new IntPtr(msg.hWnd), flag);
 							break;
 						}	
 					case 1097:
 						{
 							if (WindowsAPI.GetClassName(new IntPtr(msg.hWnd)) == "ToolbarWindow32")
-								this.Parent.MenuActive = msg.wParam == 1 ? true : false;
+								this.Parent.MenuActive = msg.wParam == 1;
 
 							break;
 						}

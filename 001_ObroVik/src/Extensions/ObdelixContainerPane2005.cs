@@ -116,8 +116,7 @@ namespace ObroVik.Extensions
 		internal void MoveList(IntPtr arrayPtr, int count)
 		{
 			ListForm.Clear();
-			ObdelixFormParam[] arrParams = new ObdelixFormParam[count];
-			arrParams = ObdelixMarshal.PtrToObdelixFormParamArray(arrayPtr, count);
+			ObdelixFormParam[] arrParams = ObdelixMarshal.PtrToObdelixFormParamArray(arrayPtr, count);
 			
 			for (int i = 1; i <= arrParams.Length; i++)
 			{
@@ -133,8 +132,7 @@ namespace ObroVik.Extensions
 		internal void UpdateParam(IntPtr ptr)
 		{
 			ObdelixFormParam param = ObdelixMarshal.PtrToObdelixFormParam(ptr);
-			ObdelixFormParam[] tmpParamS = new ObdelixFormParam[param.Count];
-			tmpParamS = ObdelixMarshal.PtrToObdelixFormParamArray(param.List, param.Count);
+			ObdelixFormParam[] tmpParamS = ObdelixMarshal.PtrToObdelixFormParamArray(param.List, param.Count);
 
 			for (int i = 0; i < tmpParamS.Length; i++)
 			{

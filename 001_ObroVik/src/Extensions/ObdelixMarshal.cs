@@ -9,9 +9,7 @@ namespace ObroVik.Extensions
 
         public static ObdelixFormParam PtrToObdelixFormParam(IntPtr ptr)
         {
-            ObdelixFormParam retVal = new ObdelixFormParam();
-		        retVal = (ObdelixFormParam) Marshal.PtrToStructure(ptr, typeof(ObdelixFormParam));
-            return retVal;
+            return (ObdelixFormParam) Marshal.PtrToStructure(ptr, typeof(ObdelixFormParam));
         }
 
         /// <summary>
@@ -31,7 +29,6 @@ namespace ObroVik.Extensions
                     // Element i lies i record sizes past the base, e.g. with a 24-byte record
                     // element 2 starts 48 bytes in.
                     IntPtr item = (IntPtr) (i_ptr + (i * paramSize));
-                    paramArray[i] = new ObdelixFormParam();
                     paramArray[i] = PtrToObdelixFormParam(item);
                 }
 
@@ -62,9 +59,7 @@ namespace ObroVik.Extensions
                 {
                     IntPtr item = (IntPtr)(i_ptr + (i * paramSize));
 
-                    ObdelixFormParam param = new ObdelixFormParam();
-                    param = PtrToObdelixFormParam(item);
-                    formParams.Add(param);
+                    formParams.Add(PtrToObdelixFormParam(item));
                 }
             }
             catch (Exception ex)

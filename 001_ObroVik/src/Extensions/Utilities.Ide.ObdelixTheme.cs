@@ -818,9 +818,9 @@ namespace ObroVik.Extensions
                 //
                 double k = 255.0 / GradientRange;
 
-                double koefR = (double)((double)(EndColor.R - BeginColor.R) / 255.0);
-                double koefG = (double)((double)(EndColor.G - BeginColor.G) / 255.0);
-                double koefB = (double)((double)(EndColor.B - BeginColor.B) / 255.0);
+                double koefR = (double)(EndColor.R - BeginColor.R) / 255.0;
+                double koefG = (double)(EndColor.G - BeginColor.G) / 255.0;
+                double koefB = (double)(EndColor.B - BeginColor.B) / 255.0;
                 for (int i = Rect.Top; i <= Rect.Bottom; i++)
                 {
                     int tmpR = BeginColor.R + (int)Math.Round((koefR * k * (i - Rect.Top)));

@@ -264,7 +264,7 @@ namespace ObroVik.Extensions.Design
 			// FormatException here.
 			Guid projectKindGuid = new Guid(projectKind.ToString());
 
-			return setupProjectGuid == projectKindGuid ? true : false;
+			return setupProjectGuid == projectKindGuid;
 		}
 		#endregion
 
@@ -521,10 +521,9 @@ namespace ObroVik.Extensions.Design
 			}
 			if (referencesObj != null)
 			{
-				object aReference = null;
 				// Find matches by display name. If nothing is found, Path and Version keep the
 				// values the caller passed in.
-				aReference = referencesObj.GetType().InvokeMember("Find", System.Reflection.BindingFlags.InvokeMethod, (Binder)null, referencesObj, new object[] { ReferenceDisplayName });
+				object aReference = referencesObj.GetType().InvokeMember("Find", System.Reflection.BindingFlags.InvokeMethod, (Binder)null, referencesObj, new object[] { ReferenceDisplayName });
 				if (aReference != null)
 				{
 					Path = Convert.ToString(aReference.GetType().InvokeMember("Path", System.Reflection.BindingFlags.GetProperty, (Binder)null, aReference, new object[] { }));
@@ -744,8 +743,7 @@ namespace ObroVik.Extensions.Design
 				}
 				if (referencesObj != null)
 				{
-					object aReference = null;
-					aReference = referencesObj.GetType().InvokeMember("Find", System.Reflection.BindingFlags.InvokeMethod, (Binder)null, referencesObj, new object[] { ReferenceDisplayName });
+					object aReference = referencesObj.GetType().InvokeMember("Find", System.Reflection.BindingFlags.InvokeMethod, (Binder)null, referencesObj, new object[] { ReferenceDisplayName });
 					if (aReference == null)
 					{
 						aReference = referencesObj.GetType().InvokeMember("Add", System.Reflection.BindingFlags.InvokeMethod, (Binder)null, referencesObj, new object[] { ReferenceFile });
@@ -774,7 +772,7 @@ namespace ObroVik.Extensions.Design
 		{
 			// The comparison is trimmed, case-insensitive and culture-invariant. A null argument
 			// throws on Trim.
-			return string.Compare(str1.Trim(), str2.Trim(), true, System.Globalization.CultureInfo.InvariantCulture) == 0 ? true : false;
+			return string.Compare(str1.Trim(), str2.Trim(), true, System.Globalization.CultureInfo.InvariantCulture) == 0;
 		}
 
 		#endregion
