@@ -2,6 +2,7 @@ namespace ObroVik.Extensions
 {
 	using System;
 	using System.Collections;
+	using System.Runtime.InteropServices;
 
 	/// <summary>
 	/// Tracks the parameters of the forms embedded in one owner's pane. The list index of each
@@ -115,8 +116,7 @@ namespace ObroVik.Extensions
 		internal void MoveList(IntPtr arrayPtr, int count)
 		{
 			ListForm.Clear();
-			ObdelixFormParam[] arrParams = new ObdelixFormParam[count];
-			arrParams = ObdelixMarshal.PtrToObdelixFormParamArray(arrayPtr, count);
+			ObdelixFormParam[] arrParams = ObdelixMarshal.PtrToObdelixFormParamArray(arrayPtr, count);
 			
 			for (int i = 1; i <= arrParams.Length; i++)
 			{
@@ -132,8 +132,7 @@ namespace ObroVik.Extensions
 		internal void UpdateParam(IntPtr ptr)
 		{
 			ObdelixFormParam param = ObdelixMarshal.PtrToObdelixFormParam(ptr);
-			ObdelixFormParam[] tmpParamS = new ObdelixFormParam[param.Count];
-			tmpParamS = ObdelixMarshal.PtrToObdelixFormParamArray(param.List, param.Count);
+			ObdelixFormParam[] tmpParamS = ObdelixMarshal.PtrToObdelixFormParamArray(param.List, param.Count);
 
 			for (int i = 0; i < tmpParamS.Length; i++)
 			{
@@ -141,6 +140,7 @@ namespace ObroVik.Extensions
 				{
 					tmpParamS[i].ItemType = param.ItemType;
 					tmpParamS[i].Layout = param.Layout;
+					ObdelixMarshal.SaveToExistsPtr(tmpParamS[i], new IntPtr(param.List.ToInt64() + (long)i * Marshal.SizeOf(typeof(ObdelixFormParam))));
 					break;
 				}  
 			}
@@ -148,7 +148,7 @@ namespace ObroVik.Extensions
 		}
 
 		/// <summary>
-		/// True if any listed form answers the query with 77. With an empty list, the owner's own
+		/// True if any listed form answers the query with Reply. With an empty list, the owner's own
 		/// layout decides instead.
 		/// </summary>
 		internal bool ExistClientLayout()
@@ -158,7 +158,7 @@ namespace ObroVik.Extensions
 			for (int i = 0; i < ListForm.Count; i++)
 			{
 				param = (ObdelixFormParam)ListForm[i];				
-				if ((int)WindowsAPI.SendMessage(param.FormHandle, (int)SubclassMessages.msgExistServiceForm, IntPtr.Zero, IntPtr.Zero) == 77)
+				if ((int)WindowsAPI.SendMessage(param.FormHandle, (int)SubclassMessages.msgExistServiceForm, IntPtr.Zero, IntPtr.Zero) == SubclassMessages.Reply)
 				{
 					ret = true;
 					break;
@@ -190,7 +190,7 @@ namespace ObroVik.Extensions
 			if (hwnds.Count > 0)
 			{
 				foreach (IntPtr hwnd in hwnds)
-					WindowsAPI.SendMessage(hwnd, (int)SubclassMessages.msgObdelixCommand, (IntPtr)133, IntPtr.Zero);
+					WindowsAPI.SendMessage(hwnd, (int)SubclassMessages.msgObdelixCommand, (IntPtr)ObdelixCommand.obdelixHideForm, IntPtr.Zero);
 			}
 			Owner.HideByManager();
 			hwnds = null;

@@ -9,9 +9,7 @@ namespace ObroVik.Extensions
 
         public static ObdelixFormParam PtrToObdelixFormParam(IntPtr ptr)
         {
-            ObdelixFormParam retVal = new ObdelixFormParam();
-		        retVal = (ObdelixFormParam) Marshal.PtrToStructure(ptr, typeof(ObdelixFormParam));
-            return retVal;
+            return (ObdelixFormParam) Marshal.PtrToStructure(ptr, typeof(ObdelixFormParam));
         }
 
         /// <summary>
@@ -24,14 +22,13 @@ namespace ObroVik.Extensions
             {
                 ObdelixFormParam[] paramArray = new ObdelixFormParam[count];
                 int paramSize = Marshal.SizeOf(typeof(ObdelixFormParam));
-                int i_ptr = (int) ptrArray;
+                long i_ptr = ptrArray.ToInt64();
 
                 for (int i = 0; i < count; i++)
                 {
                     // Element i lies i record sizes past the base, e.g. with a 24-byte record
                     // element 2 starts 48 bytes in.
                     IntPtr item = (IntPtr) (i_ptr + (i * paramSize));
-                    paramArray[i] = new ObdelixFormParam();
                     paramArray[i] = PtrToObdelixFormParam(item);
                 }
 
@@ -56,15 +53,13 @@ namespace ObroVik.Extensions
                 formParams.Clear();
 
                 int paramSize = Marshal.SizeOf(typeof(ObdelixFormParam));
-                int i_ptr = (int)ptrArray;
+                long i_ptr = ptrArray.ToInt64();
 
                 for (int i = 0; i < count; i++)
                 {
                     IntPtr item = (IntPtr)(i_ptr + (i * paramSize));
 
-                    ObdelixFormParam param = new ObdelixFormParam();
-                    param = PtrToObdelixFormParam(item);
-                    formParams.Add(param);
+                    formParams.Add(PtrToObdelixFormParam(item));
                 }
             }
             catch (Exception ex)
@@ -84,7 +79,7 @@ namespace ObroVik.Extensions
             IntPtr ptr;
 
             int paramSize = Marshal.SizeOf(typeof(ObdelixFormParam));
-            int i_ptr = (int)ptrArray;
+            long i_ptr = ptrArray.ToInt64();
 
             for (int i = 0; i < array.Length; i++)
             {
@@ -105,7 +100,7 @@ namespace ObroVik.Extensions
             IntPtr ptr;
 
             int paramSize = Marshal.SizeOf(typeof(ObdelixFormParam));
-            int i_ptr = (int)ptrArray;
+            long i_ptr = ptrArray.ToInt64();
 
             for (int i = 0; i < array.Count; i++)
             {

@@ -18,10 +18,10 @@ namespace ObroVik.OE {
 		IConnectionPoint m_ConnectionPoint;
 		IConnectionPointContainer m_ConnectionPointContainer;
 
-		public IOEButtonEvents_EventProvider(Object obj1)
+		public IOEButtonEvents_EventProvider(Object container)
 		{
-			// The cast fails at construction if obj1 does not expose connection points.
-			m_ConnectionPointContainer = (IConnectionPointContainer)obj1;
+			// The cast fails at construction if container does not expose connection points.
+			m_ConnectionPointContainer = (IConnectionPointContainer)container;
 		}
 
 		~IOEButtonEvents_EventProvider()
@@ -114,7 +114,7 @@ namespace ObroVik.OE {
 				try 
 				{
 					//look for the server event sink in the list
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					// With no listeners the method returns at once, and the finally block still
 					// releases the lock.
@@ -186,7 +186,7 @@ namespace ObroVik.OE {
 				try 
 				{
 					//look for the server event sink in the list
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 >= count) return;
 					do 
@@ -234,9 +234,9 @@ namespace ObroVik.OE {
 		IConnectionPoint m_ConnectionPoint;
 		IConnectionPointContainer m_ConnectionPointContainer;
 
-		public IOEMenuItemEvents_EventProvider(Object obj1)
+		public IOEMenuItemEvents_EventProvider(Object container)
 		{
-			m_ConnectionPointContainer = (IConnectionPointContainer)obj1;
+			m_ConnectionPointContainer = (IConnectionPointContainer)container;
 		}
 
 		~IOEMenuItemEvents_EventProvider()
@@ -320,7 +320,7 @@ namespace ObroVik.OE {
 				try 
 				{
 					//look for the server event sink in the list
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 >= count) return;
 					do 
@@ -386,7 +386,7 @@ namespace ObroVik.OE {
 				try 
 				{
 					//look for the server event sink in the list
-					int count = m_aEventSinkHelpers.Count;
+					int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
 					int index = 0;
 					if (0 >= count) return;
 					do 

@@ -17,11 +17,11 @@ namespace ObroVik.OE
 		private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
 		private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 
-		public IOEFolderEvents_EventProvider(System.Object obj1)
+		public IOEFolderEvents_EventProvider(System.Object container)
 		{
 			// Only the container is kept here; the connection point is looked up on the first add.
 			// The cast throws if the object does not implement IConnectionPointContainer.
-			m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)obj1;
+			m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
         }
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					// With no helpers, removing does nothing. A handler that was never added also
 					// leaves the list untouched.
@@ -191,7 +191,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -253,7 +253,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -315,7 +315,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;

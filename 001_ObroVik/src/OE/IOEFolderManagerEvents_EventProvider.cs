@@ -17,11 +17,11 @@ namespace ObroVik.OE
 		private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
 		private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 
-		public IOEFolderManagerEvents_EventProvider(System.Object obj1)
+		public IOEFolderManagerEvents_EventProvider(System.Object container)
 		{
 			// Only the container is stored; the connection point is found on the first add. The
 			// cast throws if the object is not an IConnectionPointContainer.
-			m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)obj1;
+			m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
         }
 
 		~IOEFolderManagerEvents_EventProvider()
@@ -122,7 +122,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					// An empty list makes remove a no-op. An unknown handler runs the loop to the
 					// end without change.
@@ -194,7 +194,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -256,7 +256,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -318,7 +318,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -380,7 +380,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;
@@ -442,7 +442,7 @@ namespace ObroVik.OE
 				System.Threading.Monitor.Enter(this);
 				try
 				{
-					int localCount = m_aEventSinkHelpers.Count;
+					int localCount = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					int i=0;
 					if (0>=localCount)
 						return;

@@ -21,9 +21,9 @@ namespace ObroVik.OE
 		private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 		#endregion Members
 
-		public IOEToolbarEvents_EventProvider(object obj1)
+		public IOEToolbarEvents_EventProvider(object container)
 		{
-			this.m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)obj1;
+			this.m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container;
 		}
 
 		~IOEToolbarEvents_EventProvider() 
@@ -94,7 +94,7 @@ namespace ObroVik.OE
 			{
 				lock (this)
 				{
-					int iLength = this.m_aEventSinkHelpers.Count;
+					int iLength = this.m_aEventSinkHelpers == null ? 0 : this.m_aEventSinkHelpers.Count;
 					for (int i = 0; i < iLength; i++)
 					{
 						IOEToolbarEvents_SinkHelper oSinkHelper = (IOEToolbarEvents_SinkHelper)this.m_aEventSinkHelpers[i];
@@ -139,7 +139,7 @@ namespace ObroVik.OE
 			{
 				lock (this)
 				{                   
-					int iLength = this.m_aEventSinkHelpers.Count;
+					int iLength = this.m_aEventSinkHelpers == null ? 0 : this.m_aEventSinkHelpers.Count;
 					for (int i = 0; i < iLength; i++)
 					{
 						IOEToolbarEvents_SinkHelper oSinkHelper = (IOEToolbarEvents_SinkHelper)this.m_aEventSinkHelpers[i];
