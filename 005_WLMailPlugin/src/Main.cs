@@ -657,7 +657,7 @@ namespace WLMailPlugin
                     int nStatus = 0;
 
                     // The clone is placed in the quarantine folder and the original is deleted
-                    // after the commit, so this is a move rather than a copy.
+                    // after a successful commit, so this is a move rather than a copy.
                     Message msgClon = message.Clone(nQuarantineFolderId);
                     if (msgClon != null)
                     {
@@ -669,11 +669,13 @@ namespace WLMailPlugin
                             nStatus = msgClon.Commit();
                             if (nStatus == 0)
                                 Trace.WriteLine("Commit message failed " + message.GetID());
+                            else
+                            {
+                                Marshal.ReleaseComObject(message);
+                                message = null;
 
-                            Marshal.ReleaseComObject(message);
-                            message = null;
-
-                            nStatus = folder.DeleteMessage(nMsgID, 1);
+                                nStatus = folder.DeleteMessage(nMsgID, 1);
+                            }
                         }
                         else
                         {
@@ -800,11 +802,13 @@ namespace WLMailPlugin
                                 nStatus = msgClon.Commit();
                                 if (nStatus == 0)
                                     Trace.WriteLine("Commit message failed " + message.GetID());
+                                else
+                                {
+                                    Marshal.ReleaseComObject(message);
+                                    message = null;
 
-                                Marshal.ReleaseComObject(message);
-                                message = null;
-
-                                nStatus = folder.DeleteMessage(nMsgID, 1);
+                                    nStatus = folder.DeleteMessage(nMsgID, 1);
+                                }
                             }
                             else
                             {
@@ -1678,6 +1682,7 @@ namespace WLMailPlugin
                             {
                                 Trace.WriteLine(ex.Message);
                                 Trace.WriteLine(ex.StackTrace);
+                                return 0;
                             }
                             finally
                             {
@@ -1793,7 +1798,8 @@ namespace WLMailPlugin
 
                                     // Moving is done by cloning into the target folder, committing
                                     // the new subject, and then deleting the original. If the
-                                    // clone or body handle fails, the original stays where it is.
+                                    // clone, body handle or commit fails, the original stays where
+                                    // it is.
                                     msgClon = message.Clone(nQuarantineFolderId);
 
                                     if (msgClon != null)
@@ -1802,11 +1808,15 @@ namespace WLMailPlugin
                                         if (nBodyHandle > 0)
                                         {
                                             msgClon.SetBodyProp(nBodyHandle, tagMIMEPROPID.DALVEZA_PID_HDR_SUBJECT, strNewSubject);
-                                            msgClon.Commit();
-                                            Marshal.ReleaseComObject(message);
-                                            message = null;
+                                            if (msgClon.Commit() == 0)
+                                                Trace.WriteLine("Commit message failed " + messageId);
+                                            else
+                                            {
+                                                Marshal.ReleaseComObject(message);
+                                                message = null;
 
-                                            folder.DeleteMessage(messageId, 1);
+                                                folder.DeleteMessage(messageId, 1);
+                                            }
                                         }
                                         else
                                         {
@@ -1919,12 +1929,15 @@ namespace WLMailPlugin
                                                 Trace.WriteLine(e.Message);
                                             }
 
-                                            msgClon.Commit();
+                                            if (msgClon.Commit() == 0)
+                                                Trace.WriteLine("Commit message failed " + messageId);
+                                            else
+                                            {
+                                                Marshal.ReleaseComObject(message);
+                                                message = null;
 
-                                            Marshal.ReleaseComObject(message);
-                                            message = null;
-
-                                            folder.DeleteMessage(messageId, 1);
+                                                folder.DeleteMessage(messageId, 1);
+                                            }
                                         }
                                         else
                                         {

@@ -262,11 +262,14 @@ namespace ObroVik.Extensions
       NewHeight = ARect.Bottom - ARect.Top;
       OldWidth = fOldRect.Right - fOldRect.Left;
       OldHeight = fOldRect.Bottom - fOldRect.Top;
+      // An empty rectangle draws nothing: new Bitmap throws ArgumentException for a zero or
+      // negative size, and before the first bitmap there is none to draw into.
+      if (NewWidth <= 0 || NewHeight <= 0)
+        return;
       // The bitmap is reallocated only when the size changes; otherwise the same bitmap is
       // repainted.
       if (NewWidth != OldWidth || NewHeight != OldHeight)
       {
-        // new Bitmap throws ArgumentException when width or height is zero or negative.
         fBitmap = new Bitmap(NewWidth, NewHeight);
       }
       Graphics g1 = Graphics.FromImage(fBitmap);
